@@ -1,0 +1,66 @@
+using System;
+
+namespace ValriTia
+{
+    #region PrefMaster
+    /// <summary>
+    /// 都道府県テーブルのデータクラス
+    /// </summary>
+    public class PrefMasterEntity
+    {
+        //都道府県ID
+        private string _prefId;
+        public string PrefID
+        {
+            get
+            {
+                return _prefId;
+            }
+            set
+            {
+                _prefId = value;
+            }
+        }
+        //都道府県名
+        private string _prefName;
+        public string PrefName
+        {
+            get
+            {
+                return _prefName;
+            }
+            set
+            {
+                _prefName = value;
+            }
+        }
+        //登録日
+        private DateTime _registDate;
+        public DateTime RegistDate
+        {
+            get
+            {
+                return _registDate;
+            }
+            set
+            {
+                _registDate = value;
+            }
+        }
+
+        //更新日
+        private DateTime _updateDate;
+        public DateTime UpdateDate
+        {
+            get
+            {
+                return _updateDate;
+            }
+            set
+            {
+                _updateDate = value;
+            }
+        }
+    }
+    #endregion
+}
