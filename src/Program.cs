@@ -46,7 +46,7 @@ namespace DortaVio
                 {
                     string[] cmds = Environment.GetCommandLineArgs();
 
-                    int processId = Convert.ToInt32(cmds[2]);
+                    int processId = System.Convert.ToInt32(cmds[2]);
                     System.Diagnostics.Process beforeAppProcess;
 
                     beforeAppProcess = System.Diagnostics.Process.GetProcessById(processId);

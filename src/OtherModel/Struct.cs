@@ -368,6 +368,337 @@ namespace ValriTia
     }
 
     /// <summary>
+    /// 検索対象期間用クラス
+    /// </summary>
+    [DataContract]
+    public class TermMasterEntity
+    {
+        /// <summary>
+        /// 期間ID
+        /// </summary>
+        [DataMember(Name = "term_id")]
+        public string TermID { get; set; }
+
+        /// <summary>
+        /// 期間表示名
+        /// </summary>
+        [DataMember(Name = "term_name")]
+        public string TermName { get; set; }
+
+        /// <summary>
+        /// 期間値
+        /// </summary>
+        [DataMember(Name = "term_value")]
+        public string TermValue { get; set; }
+    }
+
+    /// <summary>
+    /// コンテンツ用クラス
+    /// </summary>
+    [DataContract]
+    public class ContentMasterEntity
+    {
+        /// <summary>
+        /// コンテンツID
+        /// </summary>
+        [DataMember(Name = "content_id")]
+        public string ContentID { get; set; }
+
+        /// <summary>
+        /// コンテンツ表示名
+        /// </summary>
+        [DataMember(Name = "content_name")]
+        public string ContentName { get; set; }
+
+        /// <summary>
+        /// 更新可能回数
+        /// </summary>
+        [DataMember(Name = "updatable_count")]
+        public int UpdatableCount { get; set; }
+    }
+
+    /// <summary>
+    /// トピックス用クラス
+    /// </summary>
+    [DataContract]
+    public class TopicsEntity
+    {
+        /// <summary>
+        /// 店舗ID
+        /// </summary>
+        [DataMember(Name = "shop_id")]
+        public Int64 ShopID { get; set; }
+
+        /// <summary>
+        /// サブコンテンツID
+        /// </summary>
+        [DataMember(Name = "sub_content_id")]
+        public string SubContentID { get; set; }
+
+        /// <summary>
+        /// テンプレートID
+        /// </summary>
+        [DataMember(Name = "template_id")]
+        public int TemplateID { get; set; }
+
+        /// <summary>
+        /// テンプレート名
+        /// </summary>
+        [DataMember(Name = "template_name")]
+        public string TemplateName { get; set; }
+
+        /// <summary>
+        /// トピックス内容
+        /// </summary>
+        [DataMember(Name = "topics")]
+        public string TopicsContent { get; set; }
+
+        /// <summary>
+        /// 期間ID
+        /// </summary>
+        [DataMember(Name = "term_id")]
+        public string TermID { get; set; }
+
+        /// <summary>
+        /// 登録日
+        /// </summary>
+        [DataMember(Name = "regist_date")]
+        public DateTime RegistDate { get; set; }
+
+        /// <summary>
+        /// 更新日
+        /// </summary>
+        [DataMember(Name = "update_date")]
+        public DateTime UpdateDate { get; set; }
+    }
+
+    /// <summary>
+    /// 空席情報用クラス
+    /// </summary>
+    [DataContract]
+    public class KuusekiEntity
+    {
+        /// <summary>
+        /// 店舗ID
+        /// </summary>
+        [DataMember(Name = "shop_id")]
+        public Int64 ShopID { get; set; }
+
+        /// <summary>
+        /// コンテンツID
+        /// </summary>
+        [DataMember(Name = "content_id")]
+        public string ContentID { get; set; }
+
+        /// <summary>
+        /// タイマーID
+        /// </summary>
+        [DataMember(Name = "timer_id")]
+        public int TimerID { get; set; }
+
+        /// <summary>
+        /// 空席ID
+        /// </summary>
+        [DataMember(Name = "kuuseki_id")]
+        public string KuusekiId { get; set; }
+
+        /// <summary>
+        /// 登録日
+        /// </summary>
+        [DataMember(Name = "regist_date")]
+        public DateTime RegistDate { get; set; }
+
+        /// <summary>
+        /// 更新日
+        /// </summary>
+        [DataMember(Name = "update_date")]
+        public DateTime UpdateDate { get; set; }
+    }
+
+    /// <summary>
+    /// ページビュー用クラス
+    /// </summary>
+    [DataContract]
+    public class PageViewEntity
+    {
+        /// <summary>
+        /// 店舗ID
+        /// </summary>
+        [DataMember(Name = "shop_id")]
+        public Int64 ShopID { get; set; }
+
+        /// <summary>
+        /// PV時間
+        /// </summary>
+        [DataMember(Name = "pv_time")]
+        public string PvTime { get; set; }
+
+        /// <summary>
+        /// PV数
+        /// </summary>
+        [DataMember(Name = "pv_time_count")]
+        public int PvTimeCount { get; set; }
+
+        /// <summary>
+        /// 登録日
+        /// </summary>
+        [DataMember(Name = "regist_date")]
+        public DateTime RegistDate { get; set; }
+
+        /// <summary>
+        /// 更新日
+        /// </summary>
+        [DataMember(Name = "update_date")]
+        public DateTime UpdateDate { get; set; }
+    }
+
+    /// <summary>
+    /// グループ用クラス
+    /// </summary>
+    [DataContract]
+    public class GroupMasterEntity
+    {
+        /// <summary>
+        /// ユーザーID
+        /// </summary>
+        [DataMember(Name = "belmenia_id")]
+        public string BelmeniaID { get; set; }
+
+        /// <summary>
+        /// グループID
+        /// </summary>
+        [DataMember(Name = "group_id")]
+        public string GroupID { get; set; }
+
+        /// <summary>
+        /// グループ名
+        /// </summary>
+        [DataMember(Name = "group_name")]
+        public string GroupName { get; set; }
+
+        /// <summary>
+        /// 登録日
+        /// </summary>
+        [DataMember(Name = "regist_date")]
+        public DateTime RegistDate { get; set; }
+
+        /// <summary>
+        /// 更新日
+        /// </summary>
+        [DataMember(Name = "update_date")]
+        public DateTime UpdateDate { get; set; }
+    }
+
+    /// <summary>
+    /// タイマービュー用クラス（読込専用）
+    /// </summary>
+    [DataContract]
+    public class ViewTimerEntity
+    {
+        /// <summary>
+        /// 店舗ID
+        /// </summary>
+        [DataMember(Name = "shop_id")]
+        public Int64 ShopID { get; set; }
+
+        /// <summary>
+        /// 時間
+        /// </summary>
+        [DataMember(Name = "time")]
+        public string Time { get; set; }
+
+        /// <summary>
+        /// コンテンツID
+        /// </summary>
+        [DataMember(Name = "content_id")]
+        public string ContentID { get; set; }
+
+        /// <summary>
+        /// サブコンテンツID
+        /// </summary>
+        [DataMember(Name = "sub_content_id")]
+        public string SubContentID { get; set; }
+
+        /// <summary>
+        /// テンプレートID
+        /// </summary>
+        [DataMember(Name = "template_id")]
+        public int TemplateID { get; set; }
+
+        /// <summary>
+        /// 店舗名
+        /// </summary>
+        [DataMember(Name = "shop_name")]
+        public string ShopName { get; set; }
+
+        /// <summary>
+        /// ログインID
+        /// </summary>
+        [DataMember(Name = "login_id")]
+        public string LoginID { get; set; }
+
+        /// <summary>
+        /// ログインパスワード
+        /// </summary>
+        [DataMember(Name = "login_password")]
+        public string LoginPassword { get; set; }
+
+        /// <summary>
+        /// ログインID(食べログ)
+        /// </summary>
+        [DataMember(Name = "login_id_tabelog")]
+        public string LoginIDTabelog { get; set; }
+
+        /// <summary>
+        /// ログインパスワード(食べログ)
+        /// </summary>
+        [DataMember(Name = "login_password_tabelog")]
+        public string LoginPasswordTabelog { get; set; }
+
+        /// <summary>
+        /// ログインID(ホットペッパー)
+        /// </summary>
+        [DataMember(Name = "login_id_hotpepper")]
+        public string LoginIDHotpepper { get; set; }
+
+        /// <summary>
+        /// ログインパスワード(ホットペッパー)
+        /// </summary>
+        [DataMember(Name = "login_password_hotpepper")]
+        public string LoginPasswordHotpepper { get; set; }
+
+        /// <summary>
+        /// ログインID(ひとさら)
+        /// </summary>
+        [DataMember(Name = "login_id_hitosara")]
+        public string LoginIDHitosara { get; set; }
+
+        /// <summary>
+        /// ログインパスワード(ひとさら)
+        /// </summary>
+        [DataMember(Name = "login_password_hitosara")]
+        public string LoginPasswordHitosara { get; set; }
+
+        /// <summary>
+        /// サーバーID
+        /// </summary>
+        [DataMember(Name = "server_id")]
+        public int ServerID { get; set; }
+
+        /// <summary>
+        /// 空席ID
+        /// </summary>
+        [DataMember(Name = "kuuseki_id")]
+        public string KuusekiId { get; set; }
+
+        /// <summary>
+        /// 曜日ID
+        /// </summary>
+        [DataMember(Name = "youbi_id")]
+        public string YoubiID { get; set; }
+    }
+
+    /// <summary>
     /// ログ送信用クラス
     /// </summary>
     [DataContract]

@@ -16,7 +16,7 @@ namespace ValriTia
     /// <summary>
     /// 基盤マスタアクセスクラス
     /// </summary>
-    public static class PhpAccess
+    public static partial class PhpAccess
     {
         /// <summary>
         /// サーバマスタ指定取得

@@ -24,7 +24,7 @@ namespace ValriTia
                     XmlSerializer deserializer = new XmlSerializer(typeof(UpSchedule));
                     try
                     {
-                        FileStream fs = new FileStream(prmPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        FileStream fs = new FileStream(prmPath, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                         retUpSchedule = (UpSchedule)deserializer.Deserialize(fs);
                         fs.Close();
                     }

@@ -636,6 +636,31 @@ namespace ValriTia
 
             return Result;
         }
+
+        /// <summary>
+        /// PHP通信用のWebClientを生成
+        /// </summary>
+        /// <returns></returns>
+        static private WebClient GetWebClient()
+        {
+            WebClient Result = new WebClient();
+
+            Result.Encoding = Encoding.UTF8;
+
+            return Result;
+        }
+
+        /// <summary>
+        /// オブジェクトを破棄
+        /// </summary>
+        /// <param name="prmObj"></param>
+        static private void DisposeObj(IDisposable prmObj)
+        {
+            if (prmObj != null)
+            {
+                prmObj.Dispose();
+            }
+        }
         #endregion
     }
 }

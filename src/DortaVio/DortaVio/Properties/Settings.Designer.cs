@@ -12,5 +12,23 @@ namespace DortaVio.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8080/")]
+        public string CpUrl {
+            get {
+                return ((string)(this["CpUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("ftp://127.0.0.1:2121/")]
+        public string FtpAppCustomerSearchPath {
+            get {
+                return ((string)(this["FtpAppCustomerSearchPath"]));
+            }
+        }
     }
 }
