@@ -863,7 +863,7 @@ namespace ValriTia
                 }
 
                 json = ConvertDateFormat(json);
-                json = "[{\"json\":{\"shop_id\":\"" + prmTopics.ShopID + "\",\"sub_content_id\":\"" + prmTopics.SubContentID + "\",\"template_id\":\"" + prmTopics.TemplateID + "\"}}]";
+                json = "[{\"key\":{\"shop_id\":\"" + prmTopics.ShopID + "\",\"sub_content_id\":\"" + prmTopics.SubContentID + "\",\"template_id\":\"" + prmTopics.TemplateID + "\"},\"json\":" + json + "}]";
 
                 WebClient wc = GetWebClient();
                 wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");

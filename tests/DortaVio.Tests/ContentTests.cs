@@ -44,8 +44,11 @@ namespace DortaVio.Tests
             Assert.True(read.Valid);
             Assert.Equal("18:00", read.Time2);
             Assert.Equal("2", read.KuusekiId1);
+            read.Time3 = "21:00";
+            PhpAccess.UpdateTimerTemplate(read);
+            Assert.Equal("21:00", PhpAccess.SelectTimerTemplate(1001, "1", "1").Time3);
 
-            Assert.Equal(new[] { "10:00", "18:00" }, PhpAccess.FindViewTimer().Select(v => v.Time));
+            Assert.Equal(new[] { "10:00", "18:00", "21:00" }, PhpAccess.FindViewTimer().Select(v => v.Time));
             ViewTimerEntity view = PhpAccess.SelectViewTimer("10:00", "1", "1").Single();
             Assert.Equal("居酒屋 一番", view.ShopName);
             Assert.Equal("gnavi_a1", view.LoginID);
@@ -56,31 +59,39 @@ namespace DortaVio.Tests
         }
 
         [Fact]
-        public void Tokusyu_InsertFindSelectDelete()
+        public void Tokusyu_InsertFindSelectUpdateDelete()
         {
             PhpAccess.InsertTokusyu(Dated(new TokusyuEntity { ShopID = 1001, SubContentID = "s1", TemplateID = 1, CatchCopy = "本日のおすすめ" }));
             PhpAccess.InsertTokusyu(Dated(new TokusyuEntity { ShopID = 1002, SubContentID = "s1", TemplateID = 1, CatchCopy = "宴会" }));
             Assert.Equal(2, PhpAccess.FindTokusyu().Count);
             Assert.Single(PhpAccess.SelectTokusyu(1001));
-            Assert.Equal("本日のおすすめ", PhpAccess.SelectTokusyu(1001, "s1", 1).CatchCopy);
+            TokusyuEntity tokusyu = PhpAccess.SelectTokusyu(1001, "s1", 1);
+            Assert.Equal("本日のおすすめ", tokusyu.CatchCopy);
+            tokusyu.CatchCopy = "週末限定";
+            PhpAccess.UpdateTokusyu(tokusyu);
+            Assert.Equal("週末限定", PhpAccess.SelectTokusyu(1001, "s1", 1).CatchCopy);
             Assert.True(PhpAccess.DeleteTokusyu(1001));
             Assert.Empty(PhpAccess.SelectTokusyu(1001));
         }
 
         [Fact]
-        public void Saishin_InsertFindSelectDelete()
+        public void Saishin_InsertFindSelectUpdateDelete()
         {
             PhpAccess.InsertSaishin(Dated(new SaishinEntity { ShopID = 1001, SubContentID = "s1", TemplateID = 1, PR = "新メニュー" }));
             PhpAccess.InsertSaishin(Dated(new SaishinEntity { ShopID = 1002, SubContentID = "s1", TemplateID = 1, PR = "営業時間" }));
             Assert.Equal(2, PhpAccess.FindSaishin().Count);
             Assert.Single(PhpAccess.SelectSaishin(1001));
-            Assert.Equal("新メニュー", PhpAccess.SelectSaishin(1001, "s1", 1).PR);
+            SaishinEntity saishin = PhpAccess.SelectSaishin(1001, "s1", 1);
+            Assert.Equal("新メニュー", saishin.PR);
+            saishin.PR = "季節のメニュー";
+            PhpAccess.UpdateSaishin(saishin);
+            Assert.Equal("季節のメニュー", PhpAccess.SelectSaishin(1001, "s1", 1).PR);
             Assert.True(PhpAccess.DeleteSaishin(1001));
             Assert.Empty(PhpAccess.SelectSaishin(1001));
         }
 
         [Fact]
-        public void Topics_InsertFindSelectDelete()
+        public void Topics_InsertFindSelectUpdateDelete()
         {
             PhpAccess.InsertTopics(Dated(new TopicsEntity { ShopID = 1001, SubContentID = "s1", TemplateID = 1, TopicsContent = "貸切OK", TermID = "3" }));
             PhpAccess.InsertTopics(Dated(new TopicsEntity { ShopID = 1002, SubContentID = "s1", TemplateID = 1, TopicsContent = "禁煙" }));
@@ -89,24 +100,33 @@ namespace DortaVio.Tests
             TopicsEntity topics = PhpAccess.SelectTopics(1001, "s1", 1);
             Assert.Equal("貸切OK", topics.TopicsContent);
             Assert.Equal("3", topics.TermID);
+            topics.TopicsContent = "貸切不可";
+            PhpAccess.UpdateTopics(topics);
+            Assert.Equal("貸切不可", PhpAccess.SelectTopics(1001, "s1", 1).TopicsContent);
+            Assert.Equal(2, PhpAccess.FindTopics().Count);
             Assert.True(PhpAccess.DeleteTopics(1001));
             Assert.Empty(PhpAccess.SelectTopics(1001));
         }
 
         [Fact]
-        public void HotpepperMessages_InsertFindSelectDelete()
+        public void HotpepperMessages_InsertFindSelectUpdateDelete()
         {
             PhpAccess.InsertHotpepperMessage(Dated(new HotpepperMessageEntity { ShopID = 1001, SubContentID = "s1", TemplateID = 1, HotpepperMessage = "ご予約受付中" }));
             PhpAccess.InsertHotpepperMessage(Dated(new HotpepperMessageEntity { ShopID = 1002, SubContentID = "s1", TemplateID = 1, HotpepperMessage = "満席" }));
             Assert.Equal(2, PhpAccess.FindHotpepperMessage().Count);
             Assert.Single(PhpAccess.SelectHotpepperMessage(1001));
-            Assert.Equal("ご予約受付中", PhpAccess.SelectHotpepperMessage(1001, "s1", 1).HotpepperMessage);
+            HotpepperMessageEntity message = PhpAccess.SelectHotpepperMessage(1001, "s1", 1);
+            Assert.Equal("ご予約受付中", message.HotpepperMessage);
+            message.HotpepperMessage = "本日満席";
+            PhpAccess.UpdateHotpepperMessage(message);
+            Assert.Equal("本日満席", PhpAccess.SelectHotpepperMessage(1001, "s1", 1).HotpepperMessage);
+            Assert.Equal(2, PhpAccess.FindHotpepperMessage().Count);
             Assert.True(PhpAccess.DeleteHotpepperMessage(1001));
             Assert.Empty(PhpAccess.SelectHotpepperMessage(1001));
         }
 
         [Fact]
-        public void HitosaraOshiraseboard_InsertFindSelectDelete()
+        public void HitosaraOshiraseboard_InsertFindSelectUpdateDelete()
         {
             PhpAccess.InsertHitosaraOshiraseboard(Dated(new HitosaraOshiraseboardEntity { ShopID = 1001, SubContentID = "s1", TemplateID = 1, HitosaraOshiraseboardTitle = "お知らせ", HitosaraOshiraseboardDaySpan = 7 }));
             PhpAccess.InsertHitosaraOshiraseboard(Dated(new HitosaraOshiraseboardEntity { ShopID = 1002, SubContentID = "s1", TemplateID = 1, HitosaraOshiraseboardTitle = "休業" }));
@@ -115,6 +135,10 @@ namespace DortaVio.Tests
             HitosaraOshiraseboardEntity board = PhpAccess.SelectHitosaraOshiraseboard(1001, "s1", 1);
             Assert.Equal("お知らせ", board.HitosaraOshiraseboardTitle);
             Assert.Equal(7, board.HitosaraOshiraseboardDaySpan);
+            board.HitosaraOshiraseboardTitle = "臨時休業";
+            PhpAccess.UpdateHitosaraOshiraseboard(board);
+            Assert.Equal("臨時休業", PhpAccess.SelectHitosaraOshiraseboard(1001, "s1", 1).HitosaraOshiraseboardTitle);
+            Assert.Equal(2, PhpAccess.FindHitosaraOshiraseboard().Count);
             Assert.True(PhpAccess.DeleteHitosaraOshiraseboard(1001));
             Assert.Empty(PhpAccess.SelectHitosaraOshiraseboard(1001));
         }

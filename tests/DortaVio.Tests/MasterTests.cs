@@ -62,6 +62,16 @@ namespace DortaVio.Tests
         }
 
         [Fact]
+        public void PrefMaster_InsertFindDelete()
+        {
+            PhpAccess.InsertPrefMaster(Dated(new PrefMasterEntity { PrefID = "13", PrefName = "東京都" }));
+            PhpAccess.InsertPrefMaster(Dated(new PrefMasterEntity { PrefID = "27", PrefName = "大阪府" }));
+            Assert.Equal("東京都", PhpAccess.FindPrefMaster().Single(p => p.PrefID == "13").PrefName);
+            PhpAccess.DeletePrefMaster(PhpAccess.FindPrefMaster().Single(p => p.PrefID == "13"));
+            Assert.Equal(new[] { "27" }, PhpAccess.FindPrefMaster().Select(p => p.PrefID));
+        }
+
+        [Fact]
         public void FixedLists_TermContentIconGenre()
         {
             Assert.Equal("m0", PhpAccess.FindTermMaster().Single(t => t.TermID == "10").TermValue);

@@ -646,7 +646,7 @@ namespace ValriTia
                 }
                 //日付フォーマットを変換
                 json = ConvertDateFormat(json);
-                json = "[{\"json\":{\"shop_id\":\"" + prmTokusyu.ShopID.ToString() + "\",\"sub_content_id\":\"" + prmTokusyu.SubContentID + "\",\"template_id\":\"" + prmTokusyu.TemplateID.ToString() + "\"}}]";
+                json = "[{\"key\":{\"shop_id\":\"" + prmTokusyu.ShopID.ToString() + "\",\"sub_content_id\":\"" + prmTokusyu.SubContentID + "\",\"template_id\":\"" + prmTokusyu.TemplateID.ToString() + "\"},\"json\":" + json + "}]";
                 
                 //PHP通信用クラス呼び出し
                 using (WebClient client = GetWebClient())

@@ -295,11 +295,11 @@ namespace ValriTia
                     }
                     jsonRequest = ConvertDateFormat(jsonRequest);
 
-                    jsonRequest = "[{\"json\":{" +
+                    jsonRequest = "[{\"key\":{" +
                                         "\"shop_id\":\"" + prmHitosaraOshiraseboard.ShopID.ToString() + "\"," +
                                         "\"sub_content_id\":\"" + prmHitosaraOshiraseboard.SubContentID + "\"," +
                                         "\"template_id\":\"" + prmHitosaraOshiraseboard.TemplateID.ToString() + "\"" +
-                                        "}}]";
+                                        "},\"json\":" + jsonRequest + "}]";
 
                     using (WebClient webCli = GetWebClient())
                     {

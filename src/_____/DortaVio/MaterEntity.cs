@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace ValriTia
 {
@@ -6,10 +7,12 @@ namespace ValriTia
     /// <summary>
     /// 都道府県テーブルのデータクラス
     /// </summary>
+    [DataContract()]
     public class PrefMasterEntity
     {
         //都道府県ID
         private string _prefId;
+        [DataMember(Name = "pref_id")]
         public string PrefID
         {
             get
@@ -23,6 +26,7 @@ namespace ValriTia
         }
         //都道府県名
         private string _prefName;
+        [DataMember(Name = "pref_name")]
         public string PrefName
         {
             get
@@ -36,6 +40,7 @@ namespace ValriTia
         }
         //登録日
         private DateTime _registDate;
+        [DataMember(Name = "regist_date")]
         public DateTime RegistDate
         {
             get
@@ -50,6 +55,7 @@ namespace ValriTia
 
         //更新日
         private DateTime _updateDate;
+        [DataMember(Name = "update_date")]
         public DateTime UpdateDate
         {
             get

@@ -22,7 +22,7 @@ namespace ValriTia
             for(int n = 0; n < 5; n++)
             {
                 // JSON文字列に変換
-                System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(TopicsEntity));
+                System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(HotpepperMessageEntity));
                 System.IO.MemoryStream ms = new System.IO.MemoryStream();
                 try
                 {
@@ -37,7 +37,7 @@ namespace ValriTia
 
                 json = ConvertDateFormat(json);
 
-                json = "[{\"json\":{\"shop_id\":\"" + prmHotpepperMessage.ShopID.ToString() + "\",\"sub_content_id\":\"" + prmHotpepperMessage.SubContentID + "\",\"template_id\":\"" + prmHotpepperMessage.TemplateID.ToString() + "\"}}]";
+                json = "[{\"key\":{\"shop_id\":\"" + prmHotpepperMessage.ShopID.ToString() + "\",\"sub_content_id\":\"" + prmHotpepperMessage.SubContentID + "\",\"template_id\":\"" + prmHotpepperMessage.TemplateID.ToString() + "\"},\"json\":" + json + "}]";
 
                 System.Net.WebClient wc = GetWebClient();
                 wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");

@@ -476,9 +476,9 @@ namespace ValriTia
                     localJson = Encoding.UTF8.GetString(ms.ToArray());
                 }
                 localJson = ConvertDateFormat(localJson);
-                localJson = "[{\"json\":{\"shop_id\":\"" + prmSaishin.ShopID.ToString() +
+                localJson = "[{\"key\":{\"shop_id\":\"" + prmSaishin.ShopID.ToString() +
                     "\",\"sub_content_id\":\"" + prmSaishin.SubContentID +
-                    "\",\"template_id\":\"" + prmSaishin.TemplateID.ToString() + "\"}}]";
+                    "\",\"template_id\":\"" + prmSaishin.TemplateID.ToString() + "\"},\"json\":" + localJson + "}]";
 
                 //接続
                 using (WebClient wc = PhpAccess.GetWebClient())

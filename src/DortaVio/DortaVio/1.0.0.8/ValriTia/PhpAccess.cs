@@ -716,7 +716,7 @@ namespace ValriTia
 
             for (int i = 0; i < 5; i++)
             {
-                System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(TopicsEntity));
+                System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(TimerTemplateEntity));
                 using (MemoryStream mStream = new MemoryStream())
                 {
                     ser.WriteObject(mStream, prmTimerTemplate);
@@ -724,7 +724,7 @@ namespace ValriTia
                 }
                 jsonString = ConvertDateFormat(jsonString);
 
-                jsonString = "[{\"json\":{\"shop_id\":\"" + prmTimerTemplate.ShopID.ToString() + "\",\"content_id\":\"" + prmTimerTemplate.ContentID + "\",\"youbi_id\":\"" + prmTimerTemplate.YoubiID.ToString() + "\"}}]";
+                jsonString = "[{\"key\":{\"shop_id\":\"" + prmTimerTemplate.ShopID.ToString() + "\",\"content_id\":\"" + prmTimerTemplate.ContentID + "\",\"youbi_id\":\"" + prmTimerTemplate.YoubiID.ToString() + "\"},\"json\":" + jsonString + "}]";
 
                 using (WebClient webClient = GetWebClient())
                 {
