@@ -626,7 +626,7 @@ namespace DortaVio
 
 			try
 			{
-				string dataFileName = Define.ApplicationFileName;
+				string dataFileName = Path.GetFileName(Define.ApplicationFileName);
 				string sourcePath = FtpAccess.FtpAppCustomerSearchPath + dataFileName;
 				string destPath = Assembly.GetExecutingAssembly().Location;
 				FtpAccess.DownloadFileFromFtp(destPath, sourcePath);
