@@ -361,6 +361,9 @@ namespace DortaVio
 
 				DgvShopList.Rows[i].DefaultCellStyle.BackColor = color;
 			}
+
+			//先頭行をカレント行にする（Monoでは自動で設定されず、ジャンプボタンが行を参照できない）
+			DgvShopList.CurrentCell = DgvShopList.Rows.Count > 0 ? DgvShopList[0, 0] : null;
 		}
 
 		/// <summary>
