@@ -9,9 +9,12 @@ namespace DortaVio.Tests
     [Collection("api")]
     public class ShopCustomerTests
     {
+        private readonly ApiServerFixture fixture;
+
         public ShopCustomerTests(ApiServerFixture prmFixture)
         {
-            prmFixture.Server.Load(Seed);
+            fixture = prmFixture;
+            fixture.Server.Load(Seed);
         }
 
         [Fact]
@@ -119,6 +122,14 @@ namespace DortaVio.Tests
             Assert.True(DeleteUtil.DeleteCustomer("bl0006", true));
             Assert.Null(PhpAccess.SelectCustomerMaster("bl0006").BelmeniaID);
             Assert.Empty(PhpAccess.SelectShopMaster("bl0006"));
+
+            //削除できないグループ（引用符入りのID）の後のグループが削除できても、店舗と契約者は残る
+            string group = Seed.Split('\n').Single(l => l.Contains("\"g0001\""));
+            fixture.Server.Load(Seed.Replace(group, group.Replace("g0001", "g\\\"0000") + "\n" + group));
+            Assert.Equal(2, PhpAccess.SelectGroupMaster("bl0001").Count);
+            Assert.False(DeleteUtil.DeleteCustomer("bl0001"));
+            Assert.Equal(2, PhpAccess.SelectShopMaster("bl0001").Count);
+            Assert.Equal("pass0001", PhpAccess.SelectCustomerMaster("bl0001").BelmeniaPassword);
         }
     }
 }

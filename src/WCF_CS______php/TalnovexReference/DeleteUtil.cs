@@ -18,6 +18,10 @@ namespace ValriTia
             foreach (GroupMasterEntity groupMaster in groupMasterList)
             {
                 isSuccess = PhpAccess.DeleteGroupMaster(groupMaster);
+                if (!isSuccess)
+                {
+                    break;
+                }
             }
 
             if (isSuccess)
