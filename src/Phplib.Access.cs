@@ -171,7 +171,16 @@ namespace ValriTia
                 if (response != "") //成功の場合
                 {
                     JavaScriptSerializer jss = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> responses;
+                    try
+                    {
+                        responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if(responses.Count > 0)
                     {
                         foreach (Dictionary<string, object> temp in responses)
@@ -271,7 +280,16 @@ namespace ValriTia
                 if (response != "") //成功の場合
                 {
                     JavaScriptSerializer jss = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> responses;
+                    try
+                    {
+                        responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if (responses.Count > 0)
                     {
                         foreach (Dictionary<string, object> temp in responses)
@@ -493,7 +511,16 @@ namespace ValriTia
                 if (response != "") //成功の場合
                 {
                     JavaScriptSerializer jss = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> responses;
+                    try
+                    {
+                        responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if (responses.Count > 0)
                     {
                         foreach (Dictionary<string, object> temp in responses)
@@ -659,7 +686,16 @@ namespace ValriTia
                 if (response != "") //成功の場合
                 {
                     JavaScriptSerializer jss = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> responses;
+                    try
+                    {
+                        responses = jss.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if (responses.Count > 0)
                     {
                         foreach (Dictionary<string, object> temp in responses)

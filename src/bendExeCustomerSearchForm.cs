@@ -46,7 +46,16 @@ namespace ValriTia
 				if (strResponse != "")
 				{
 					JavaScriptSerializer objSerializer = new JavaScriptSerializer();
-					List<Dictionary<string, object>> objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					List<Dictionary<string, object>> objJsonData;
+					try
+					{
+						objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					}
+					catch (Exception ex)
+					{
+						strResponse = ex.ToString();
+						continue;
+					}
 
 					if (objJsonData.Count > 0)
 					{
@@ -304,7 +313,16 @@ namespace ValriTia
 				if (strResponse != "")
 				{
 					JavaScriptSerializer objSerializer = new JavaScriptSerializer();
-					List<Dictionary<string, object>> objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					List<Dictionary<string, object>> objJsonData;
+					try
+					{
+						objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					}
+					catch (Exception ex)
+					{
+						strResponse = ex.ToString();
+						continue;
+					}
 
 					if (objJsonData.Count > 0)
 					{
@@ -453,7 +471,16 @@ namespace ValriTia
 				if (strResponse != "")
 				{
 					JavaScriptSerializer objSerializer = new JavaScriptSerializer();
-					List<Dictionary<string, object>> objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					List<Dictionary<string, object>> objJsonData;
+					try
+					{
+						objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					}
+					catch (Exception ex)
+					{
+						strResponse = ex.ToString();
+						continue;
+					}
 
 					if (objJsonData.Count > 0)
 					{
@@ -603,7 +630,16 @@ namespace ValriTia
 				if (strResponse != "")
 				{
 					JavaScriptSerializer objSerializer = new JavaScriptSerializer();
-					List<Dictionary<string, object>> objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					List<Dictionary<string, object>> objJsonData;
+					try
+					{
+						objJsonData = objSerializer.Deserialize<List<Dictionary<string, object>>>(strResponse);
+					}
+					catch (Exception ex)
+					{
+						strResponse = ex.ToString();
+						continue;
+					}
 
 					if (objJsonData.Count > 0)
 					{

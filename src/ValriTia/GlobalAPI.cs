@@ -48,7 +48,16 @@ namespace ValriTia
                 if (resultData != "")
                 {
                     System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                    List<Dictionary<string, object>> resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    List<Dictionary<string, object>> resultJson;
+                    try
+                    {
+                        resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    }
+                    catch (Exception e)
+                    {
+                        resultData = e.ToString();
+                        continue;
+                    }
                     if (resultJson.Count > 0)
                     {
                         foreach (var row in resultJson)
@@ -204,7 +213,16 @@ namespace ValriTia
                 if (resultData != "")
                 {
                     System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                    List<Dictionary<string, object>> resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    List<Dictionary<string, object>> resultJson;
+                    try
+                    {
+                        resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    }
+                    catch (Exception e)
+                    {
+                        resultData = e.ToString();
+                        continue;
+                    }
                     if (resultJson.Count > 0)
                     {
                         foreach (var row in resultJson)
@@ -370,7 +388,16 @@ namespace ValriTia
                 if (resultData != "")
                 {
                     System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                    List<Dictionary<string, object>> resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    List<Dictionary<string, object>> resultJson;
+                    try
+                    {
+                        resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    }
+                    catch (Exception e)
+                    {
+                        resultData = e.ToString();
+                        continue;
+                    }
                     if (resultJson.Count > 0)
                     {
                         foreach (var row in resultJson)
@@ -526,7 +553,16 @@ namespace ValriTia
                 if (resultData != "")
                 {
                     System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                    List<Dictionary<string, object>> resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    List<Dictionary<string, object>> resultJson;
+                    try
+                    {
+                        resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    }
+                    catch (Exception e)
+                    {
+                        resultData = e.ToString();
+                        continue;
+                    }
                     if (resultJson.Count > 0)
                     {
                         foreach (var row in resultJson)
@@ -678,7 +714,16 @@ namespace ValriTia
                 if (resultData != "")
                 {
                     System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-                    List<Dictionary<string, object>> resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    List<Dictionary<string, object>> resultJson;
+                    try
+                    {
+                        resultJson = serializer.Deserialize<List<Dictionary<string, object>>>(resultData);
+                    }
+                    catch (Exception e)
+                    {
+                        resultData = e.ToString();
+                        continue;
+                    }
                     if (resultJson.Count > 0)
                     {
                         foreach (var row in resultJson)
@@ -870,7 +915,7 @@ namespace ValriTia
 
                 try
                 {
-                    resultData = wc.UploadString("http://cp.shopapi.example/blapi/table:t_topics/mode:insert/", "json=" + EncryptJsonString(json));
+                    resultData = wc.UploadString("http://cp.shopapi.example/blapi/table:t_topics/mode:update/", "json=" + EncryptJsonString(json));
                 }
                 catch (Exception e)
                 {

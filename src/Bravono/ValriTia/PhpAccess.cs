@@ -54,7 +54,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer scrr = new JavaScriptSerializer();
 
-                    List<Dictionary<String, Object>> lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    List<Dictionary<String, Object>> lstRtn;
+                    try
+                    {
+                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    }
+                    catch (Exception ex)
+                    {
+                        rtnMessage = ex.ToString();
+                        continue;
+                    }
 
                     if (lstRtn.Count > 0)
                     {
@@ -467,7 +476,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer scrr = new JavaScriptSerializer();
 
-                    List<Dictionary<String, Object>> lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    List<Dictionary<String, Object>> lstRtn;
+                    try
+                    {
+                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    }
+                    catch (Exception ex)
+                    {
+                        rtnMessage = ex.ToString();
+                        continue;
+                    }
 
                     if (lstRtn.Count > 0)
                     {
@@ -577,7 +595,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer scrr = new JavaScriptSerializer();
 
-                    List<Dictionary<String, Object>> lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    List<Dictionary<String, Object>> lstRtn;
+                    try
+                    {
+                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    }
+                    catch (Exception ex)
+                    {
+                        rtnMessage = ex.ToString();
+                        continue;
+                    }
 
                     if (lstRtn.Count > 0)
                     {
@@ -697,7 +724,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer scrr = new JavaScriptSerializer();
 
-                    List<Dictionary<String, Object>> lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    List<Dictionary<String, Object>> lstRtn;
+                    try
+                    {
+                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                    }
+                    catch (Exception ex)
+                    {
+                        rtnMessage = ex.ToString();
+                        continue;
+                    }
 
                     if (lstRtn.Count > 0)
                     {

@@ -53,7 +53,16 @@ namespace ValriTia
                 if (Response != "")
                 {
                     JavaScriptSerializer RespSerializer = new JavaScriptSerializer();
-                    var RespObject = RespSerializer.Deserialize<System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>>(Response);
+                    System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> RespObject;
+                    try
+                    {
+                        RespObject = RespSerializer.Deserialize<System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>>(Response);
+                    }
+                    catch (Exception e)
+                    {
+                        Response = e.ToString();
+                        continue;
+                    }
                     if (RespObject.Count > 0)
                     {
                         foreach (var PhpDataSet in RespObject)

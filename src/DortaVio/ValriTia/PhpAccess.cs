@@ -53,7 +53,16 @@ namespace ValriTia
                 {
                     //JSONデータをDictionaryに分解
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    List<Dictionary<string, object>> jsonResult;
+                    try
+                    {
+                        jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    }
+                    catch (Exception ex)
+                    {
+                        Response = ex.ToString();
+                        continue;
+                    }
                     
                     //取得件数(0件の場合はDictionaryの要素数が0)
                     if (jsonResult.Count > 0)
@@ -237,7 +246,16 @@ namespace ValriTia
                 {
                     //JSONデータをDictionaryに分解
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    List<Dictionary<string, object>> jsonResult;
+                    try
+                    {
+                        jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    }
+                    catch (Exception ex)
+                    {
+                        Response = ex.ToString();
+                        continue;
+                    }
 
                     //取得件数(0件の場合はDictionaryの要素数が0)
                     if (jsonResult.Count > 0)
@@ -423,7 +441,16 @@ namespace ValriTia
                 {
                     //JSONデータをDictionaryに分解
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    List<Dictionary<string, object>> jsonResult;
+                    try
+                    {
+                        jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    }
+                    catch (Exception ex)
+                    {
+                        Response = ex.ToString();
+                        continue;
+                    }
 
                     //取得件数(0件の場合はDictionaryの要素数が0)
                     if (jsonResult.Count > 0)
@@ -772,7 +799,16 @@ namespace ValriTia
                 {
                     //JSONデータをDictionaryに分解
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    List<Dictionary<string, object>> jsonResult;
+                    try
+                    {
+                        jsonResult = jsSerialize.Deserialize<List<Dictionary<string, object>>>(Response);
+                    }
+                    catch (Exception ex)
+                    {
+                        Response = ex.ToString();
+                        continue;
+                    }
 
                     //取得件数(0件の場合はDictionaryの要素数が0)
                     if (jsonResult.Count > 0)

@@ -304,7 +304,7 @@ namespace ValriTia
                     using (WebClient webCli = GetWebClient())
                     {
                         webCli.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
-                        jsonResponse = webCli.UploadString("http://cp.service.example/blapi/table:t_hitosara_oshiraseboard/mode:insert/", "json=" + EncryptJsonString(jsonRequest));
+                        jsonResponse = webCli.UploadString("http://cp.service.example/blapi/table:t_hitosara_oshiraseboard/mode:update/", "json=" + EncryptJsonString(jsonRequest));
                     }
                     if (jsonResponse == "0")
                     {

@@ -57,7 +57,16 @@ namespace ValriTia
                 if (ResultData != "")
                 {
                     JavaScriptSerializer js = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> list = js.Deserialize<List<Dictionary<string, object>>>(ResultData);
+                    List<Dictionary<string, object>> list;
+                    try
+                    {
+                        list = js.Deserialize<List<Dictionary<string, object>>>(ResultData);
+                    }
+                    catch (Exception e)
+                    {
+                        ResultData = e.ToString();
+                        continue;
+                    }
                     if (list.Count > 0)
                     {
                         foreach (var item in list)
@@ -242,7 +251,16 @@ namespace ValriTia
                 if (ResultData != "")
                 {
                     JavaScriptSerializer js = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> list = js.Deserialize<List<Dictionary<string, object>>>(ResultData);
+                    List<Dictionary<string, object>> list;
+                    try
+                    {
+                        list = js.Deserialize<List<Dictionary<string, object>>>(ResultData);
+                    }
+                    catch (Exception e)
+                    {
+                        ResultData = e.ToString();
+                        continue;
+                    }
                     if (list.Count > 0)
                     {
                         foreach (var item in list)
@@ -375,7 +393,16 @@ namespace ValriTia
                 if (ResultData != "")
                 {
                     JavaScriptSerializer js = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> list = js.Deserialize<List<Dictionary<string, object>>>(ResultData);
+                    List<Dictionary<string, object>> list;
+                    try
+                    {
+                        list = js.Deserialize<List<Dictionary<string, object>>>(ResultData);
+                    }
+                    catch (Exception e)
+                    {
+                        ResultData = e.ToString();
+                        continue;
+                    }
                     if (list.Count > 0)
                     {
                         foreach (var item in list)

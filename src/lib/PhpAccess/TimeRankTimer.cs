@@ -53,7 +53,16 @@ namespace ValriTia
 					// JSonデシリアライザ
 					var ser = new JavaScriptSerializer();
 
-					var deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					List<Dictionary<string, object>> deserializedResult;
+					try
+					{
+						deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					}
+					catch (Exception ex)
+					{
+						Response = ex.ToString();
+						continue;
+					}
 
 					if (deserializedResult.Count > 0)
 					{
@@ -209,7 +218,16 @@ namespace ValriTia
 					// JSonデシリアライザ
 					var ser = new JavaScriptSerializer();
 
-					var deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					List<Dictionary<string, object>> deserializedResult;
+					try
+					{
+						deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					}
+					catch (Exception ex)
+					{
+						Response = ex.ToString();
+						continue;
+					}
 
 					if (deserializedResult.Count > 0)
 					{
@@ -366,7 +384,16 @@ namespace ValriTia
 					// JSonデシリアライザ
 					var ser = new JavaScriptSerializer();
 
-					var deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					List<Dictionary<string, object>> deserializedResult;
+					try
+					{
+						deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					}
+					catch (Exception ex)
+					{
+						Response = ex.ToString();
+						continue;
+					}
 
 					if (deserializedResult.Count > 0)
 					{
@@ -524,7 +551,16 @@ namespace ValriTia
 					// JSonデシリアライザ
 					var ser = new JavaScriptSerializer();
 
-					var deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					List<Dictionary<string, object>> deserializedResult;
+					try
+					{
+						deserializedResult = ser.Deserialize<List<Dictionary<string, object>>>(Response);
+					}
+					catch (Exception ex)
+					{
+						Response = ex.ToString();
+						continue;
+					}
 
 					if (deserializedResult.Count > 0)
 					{

@@ -43,7 +43,7 @@ namespace ValriTia
                 wc.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
                 try
                 {
-                    response = wc.UploadString("http://cp.example/blapi/table:t_hotpepper_message/mode:insert/", "json=" + (EncryptJsonString(json)));
+                    response = wc.UploadString("http://cp.example/blapi/table:t_hotpepper_message/mode:update/", "json=" + (EncryptJsonString(json)));
                     if (response == "0")
                     {
                         comp = true;
@@ -145,7 +145,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer json = new JavaScriptSerializer();
                     //JSONにパース
-                    List<Dictionary<string, object>> resultList = json.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> resultList;
+                    try
+                    {
+                        resultList = json.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if (resultList.Count > 0)
                     {
                         foreach (Dictionary<string, object> data in resultList)
@@ -284,7 +293,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer jserializer = new JavaScriptSerializer();
                     //JSONにパース
-                    List<Dictionary<string, object>> resultList = jserializer.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> resultList;
+                    try
+                    {
+                        resultList = jserializer.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if (resultList.Count > 0)
                     {
                         foreach (Dictionary<string, object> data in resultList)
@@ -576,7 +594,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer jserializer = new JavaScriptSerializer();
                     //JSONにパース
-                    List<Dictionary<string, object>> resultList = jserializer.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> resultList;
+                    try
+                    {
+                        resultList = jserializer.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if (resultList.Count > 0)
                     {
                         foreach (Dictionary<string, object> data in resultList)
@@ -757,7 +784,16 @@ namespace ValriTia
                 {
                     JavaScriptSerializer jserializer = new JavaScriptSerializer();
                     //JSONにパース
-                    List<Dictionary<string, object>> resultList = jserializer.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> resultList;
+                    try
+                    {
+                        resultList = jserializer.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
                     if (resultList.Count > 0)
                     {
                         foreach (Dictionary<string, object> data in resultList)

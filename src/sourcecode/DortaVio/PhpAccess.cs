@@ -58,7 +58,16 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    var dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    List<Dictionary<string, object>> dict;
+                    try
+                    {
+                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    }
+                    catch (Exception ex)
+                    {
+                        serverJson = ex.ToString();
+                        continue;
+                    }
 
                     if (dict.Count > 0)
                     {
@@ -245,7 +254,16 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    var dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    List<Dictionary<string, object>> dict;
+                    try
+                    {
+                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    }
+                    catch (Exception ex)
+                    {
+                        serverJson = ex.ToString();
+                        continue;
+                    }
 
                     if (dict.Count > 0)
                     {
@@ -599,7 +617,16 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    var dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    List<Dictionary<string, object>> dict;
+                    try
+                    {
+                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    }
+                    catch (Exception ex)
+                    {
+                        serverJson = ex.ToString();
+                        continue;
+                    }
 
                     if (dict.Count > 0)
                     {
@@ -801,7 +828,16 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    var dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    List<Dictionary<string, object>> dict;
+                    try
+                    {
+                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                    }
+                    catch (Exception ex)
+                    {
+                        serverJson = ex.ToString();
+                        continue;
+                    }
 
                     if (dict.Count > 0)
                     {

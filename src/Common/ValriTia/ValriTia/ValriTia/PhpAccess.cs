@@ -47,7 +47,16 @@ namespace ValriTia
                 if (responseStr != "")
                 {
                     JavaScriptSerializer ser = new JavaScriptSerializer();
-                    List<Dictionary<string, Object>> dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    List<Dictionary<string, Object>> dataList;
+                    try
+                    {
+                        dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    }
+                    catch (Exception ex)
+                    {
+                        responseStr = ex.ToString();
+                        continue;
+                    }
                     if (dataList.Count > 0)
                     {
                         foreach (Dictionary<string, Object> data in dataList)
@@ -188,7 +197,16 @@ namespace ValriTia
                 if (responseStr != "")
                 {
                     JavaScriptSerializer ser = new JavaScriptSerializer();
-                    List<Dictionary<string, Object>> dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    List<Dictionary<string, Object>> dataList;
+                    try
+                    {
+                        dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    }
+                    catch (Exception ex)
+                    {
+                        responseStr = ex.ToString();
+                        continue;
+                    }
                     if (dataList.Count > 0)
                     {
                         foreach (Dictionary<string, Object> data in dataList)
@@ -303,7 +321,16 @@ namespace ValriTia
                 if (responseStr != "")
                 {
                     JavaScriptSerializer ser = new JavaScriptSerializer();
-                    List<Dictionary<string, Object>> dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    List<Dictionary<string, Object>> dataList;
+                    try
+                    {
+                        dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    }
+                    catch (Exception ex)
+                    {
+                        responseStr = ex.ToString();
+                        continue;
+                    }
                     if (dataList.Count > 0)
                     {
                         foreach (Dictionary<string, Object> data in dataList)
@@ -568,7 +595,16 @@ namespace ValriTia
                 if (responseStr != "")
                 {
                     JavaScriptSerializer ser = new JavaScriptSerializer();
-                    List<Dictionary<string, Object>> dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    List<Dictionary<string, Object>> dataList;
+                    try
+                    {
+                        dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    }
+                    catch (Exception ex)
+                    {
+                        responseStr = ex.ToString();
+                        continue;
+                    }
                     if (dataList.Count > 0)
                     {
                         foreach (Dictionary<string, Object> data in dataList)
@@ -685,7 +721,16 @@ namespace ValriTia
                 if (responseStr != "")
                 {
                     JavaScriptSerializer ser = new JavaScriptSerializer();
-                    List<Dictionary<string, Object>> dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    List<Dictionary<string, Object>> dataList;
+                    try
+                    {
+                        dataList = ser.Deserialize<List<Dictionary<string, Object>>>(responseStr);
+                    }
+                    catch (Exception ex)
+                    {
+                        responseStr = ex.ToString();
+                        continue;
+                    }
                     if (dataList.Count > 0)
                     {
                         foreach (Dictionary<string, Object> data in dataList)

@@ -72,7 +72,16 @@ namespace ValriTia
                     //JavaScriptSerializerのインスタンスを生成
                     JavaScriptSerializer serializer = new JavaScriptSerializer();
                     //JSONデータをデシリアライズ
-                    List<Dictionary<string, object>> json = serializer.Deserialize<List<Dictionary<string, object>>>(stResponse);
+                    List<Dictionary<string, object>> json;
+                    try
+                    {
+                        json = serializer.Deserialize<List<Dictionary<string, object>>>(stResponse);
+                    }
+                    catch (Exception ex)
+                    {
+                        stResponse = ex.ToString();
+                        continue;
+                    }
 
                     //取得したデータがあるならば
                     if (json.Count > 0)
@@ -732,7 +741,7 @@ namespace ValriTia
 
                     try
                     {
-                        stResponse = webClient.UploadString("http://cp.shopservice.example/blapi/table:t_timer_template/mode:insert/", "json=" + EncryptJsonString(jsonString));
+                        stResponse = webClient.UploadString("http://cp.shopservice.example/blapi/table:t_timer_template/mode:update/", "json=" + EncryptJsonString(jsonString));
                     }
                     catch (Exception ex)
                     {

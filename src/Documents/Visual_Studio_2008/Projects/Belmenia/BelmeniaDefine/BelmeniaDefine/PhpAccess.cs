@@ -48,7 +48,16 @@ namespace ValriTia
                 {
                     //応答したjson文字列を逆シリアライズ                
                     JavaScriptSerializer serialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> lstResult;
+                    try
+                    {
+                        lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
 
                     if (lstResult.Count > 0)
                     {
@@ -250,7 +259,16 @@ namespace ValriTia
                 {
                     //応答したjson文字列を逆シリアライズ                
                     JavaScriptSerializer serialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> lstResult;
+                    try
+                    {
+                        lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
 
                     if (lstResult.Count > 0)
                     {
@@ -453,7 +471,16 @@ namespace ValriTia
                 {
                     //応答したjson文字列を逆シリアライズ                
                     JavaScriptSerializer serialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> lstResult;
+                    try
+                    {
+                        lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
 
                     if (lstResult.Count > 0)
                     {
@@ -655,7 +682,16 @@ namespace ValriTia
                 {
                     //応答したjson文字列を逆シリアライズ                
                     JavaScriptSerializer serialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> lstResult;
+                    try
+                    {
+                        lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
 
                     if (lstResult.Count > 0)
                     {
@@ -967,7 +1003,16 @@ namespace ValriTia
                 {
                     //応答したjson文字列を逆シリアライズ
                     JavaScriptSerializer serialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> lstResult;
+                    try
+                    {
+                        lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
 
                     if (lstResult.Count > 0)
                     {
@@ -1274,7 +1319,16 @@ namespace ValriTia
                 {
                     //応答したjson文字列を逆シリアライズ
                     JavaScriptSerializer serialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    List<Dictionary<string, object>> lstResult;
+                    try
+                    {
+                        lstResult = serialize.Deserialize<List<Dictionary<string, object>>>(response);
+                    }
+                    catch (Exception e)
+                    {
+                        response = e.ToString();
+                        continue;
+                    }
 
                     if (lstResult.Count > 0)
                     {
