@@ -51,7 +51,7 @@ namespace DortaVio
 			//バージョンアップスケジュールファイルのダウンロード
 			this.DownloadUpScheduleFile();
 
-			//【VersionUp３】バージョンアップ処理
+			//バージョンアップ処理
 			this.VersionUp(DateTime.Now);
 
 			//表示用テーブル作成
@@ -332,9 +332,9 @@ namespace DortaVio
 			}
 
 			this.LblShopNumValid.Text = validShopNum + "件";
-			this.LblShopNumInvalid.Text = (((int)shopEntityList.Count<ShopMasterEntity>()) - validShopNum) + "件";
+			this.LblShopNumInvalid.Text = (shopEntityList.Count - validShopNum) + "件";
 			this.LblCustomerNumValid.Text = validCustomerNum + "件";
-			this.LblCustomerNumInvalid.Text = (((int)customerEntityList.Count<CustomerMasterEntity>()) - validCustomerNum) + "件";
+			this.LblCustomerNumInvalid.Text = (customerEntityList.Count - validCustomerNum) + "件";
 			
 			//背景色設定
 			for (int i = 0; i < DgvShopList.Rows.Count; ++i)
@@ -409,9 +409,9 @@ namespace DortaVio
 			}
 
 			string id = this.DgvShopList.CurrentRow.Cells["BelmeniaId"].Value.ToString();
-			string email = this.DgvShopList.CurrentRow.Cells["BelmeniaPass"].Value.ToString();
+			string pass = this.DgvShopList.CurrentRow.Cells["BelmeniaPass"].Value.ToString();
 
-			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(id, email);
+			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(id, pass);
 			dialog.ShowDialog();
 			dialog.Dispose();
 		}
@@ -470,10 +470,10 @@ namespace DortaVio
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 
-			string gnaviId = this.DgvShopList.CurrentRow.Cells["LoginIdTabelog"].Value.ToString();
-			string gnaviPass = this.DgvShopList.CurrentRow.Cells["LoginPassTabelog"].Value.ToString();
+			string tabelogId = this.DgvShopList.CurrentRow.Cells["LoginIdTabelog"].Value.ToString();
+			string tabelogPass = this.DgvShopList.CurrentRow.Cells["LoginPassTabelog"].Value.ToString();
 
-			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(gnaviId, gnaviPass);
+			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(tabelogId, tabelogPass);
 			dialog.ShowDialog();
 			dialog.Dispose();
 		}
@@ -502,10 +502,10 @@ namespace DortaVio
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 
-			string gnaviId = this.DgvShopList.CurrentRow.Cells["LoginIdHotpepper"].Value.ToString();
-			string gnaviPass = this.DgvShopList.CurrentRow.Cells["LoginPassHotpepper"].Value.ToString();
+			string hotpepperId = this.DgvShopList.CurrentRow.Cells["LoginIdHotpepper"].Value.ToString();
+			string hotpepperPass = this.DgvShopList.CurrentRow.Cells["LoginPassHotpepper"].Value.ToString();
 
-			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(gnaviId, gnaviPass);
+			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(hotpepperId, hotpepperPass);
 			dialog.ShowDialog();
 			dialog.Dispose();
 		}
@@ -533,10 +533,10 @@ namespace DortaVio
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 
-			string gnaviId = this.DgvShopList.CurrentRow.Cells["LoginIdHitosara"].Value.ToString();
-			string gnaviPass = this.DgvShopList.CurrentRow.Cells["LoginPassHitosara"].Value.ToString();
+			string hitosaraId = this.DgvShopList.CurrentRow.Cells["LoginIdHitosara"].Value.ToString();
+			string hitosaraPass = this.DgvShopList.CurrentRow.Cells["LoginPassHitosara"].Value.ToString();
 
-			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(gnaviId, gnaviPass);
+			FrmConfirmIdPassDialog dialog = new FrmConfirmIdPassDialog(hitosaraId, hitosaraPass);
 			dialog.ShowDialog();
 			dialog.Dispose();
 		}
@@ -760,7 +760,7 @@ namespace DortaVio
 		private System.Windows.Forms.Label LblShopNumInvalidTitle;
 		private System.Windows.Forms.Label LblShopNumInvalid;
 		private System.Windows.Forms.GroupBox GrpShopNum;
-		private System.Windows.Forms.GroupBox groupBox1;
+		private System.Windows.Forms.GroupBox GrpCustomerNum;
 		private System.Windows.Forms.Label LblCustomerNumInvalidTitle;
 		private System.Windows.Forms.Label LblCustomerNumInvalid;
 		private System.Windows.Forms.Button BtnJumpToHotpepperLogin;
@@ -808,14 +808,14 @@ namespace DortaVio
 			this.LblShopNumInvalidTitle = new System.Windows.Forms.Label();
 			this.LblShopNumInvalid = new System.Windows.Forms.Label();
 			this.GrpShopNum = new System.Windows.Forms.GroupBox();
-			this.groupBox1 = new System.Windows.Forms.GroupBox();
+			this.GrpCustomerNum = new System.Windows.Forms.GroupBox();
 			this.LblCustomerNumInvalid = new System.Windows.Forms.Label();
 			this.LblCustomerNumInvalidTitle = new System.Windows.Forms.Label();
 			this.BtnJumpToHotpepperLogin = new System.Windows.Forms.Button();
 			this.BtnJumpToHitosaraLogin = new System.Windows.Forms.Button();
 			((System.ComponentModel.ISupportInitialize)(this.DgvShopList)).BeginInit();
 			this.GrpShopNum.SuspendLayout();
-			this.groupBox1.SuspendLayout();
+			this.GrpCustomerNum.SuspendLayout();
 			this.SuspendLayout();
 			// 
 			// TxtSearchShop
@@ -982,18 +982,18 @@ namespace DortaVio
 			this.GrpShopNum.TabStop = false;
 			this.GrpShopNum.Text = "店舗数";
 			// 
-			// groupBox1
+			// GrpCustomerNum
 			// 
-			this.groupBox1.Controls.Add(this.LblCustomerNumInvalid);
-			this.groupBox1.Controls.Add(this.LblCustomerNumValidTitle);
-			this.groupBox1.Controls.Add(this.LblCustomerNumInvalidTitle);
-			this.groupBox1.Controls.Add(this.LblCustomerNumValid);
-			this.groupBox1.Location = new System.Drawing.Point(184, 66);
-			this.groupBox1.Name = "groupBox1";
-			this.groupBox1.Size = new System.Drawing.Size(123, 62);
-			this.groupBox1.TabIndex = 167;
-			this.groupBox1.TabStop = false;
-			this.groupBox1.Text = "契約者数";
+			this.GrpCustomerNum.Controls.Add(this.LblCustomerNumInvalid);
+			this.GrpCustomerNum.Controls.Add(this.LblCustomerNumValidTitle);
+			this.GrpCustomerNum.Controls.Add(this.LblCustomerNumInvalidTitle);
+			this.GrpCustomerNum.Controls.Add(this.LblCustomerNumValid);
+			this.GrpCustomerNum.Location = new System.Drawing.Point(184, 66);
+			this.GrpCustomerNum.Name = "GrpCustomerNum";
+			this.GrpCustomerNum.Size = new System.Drawing.Size(123, 62);
+			this.GrpCustomerNum.TabIndex = 167;
+			this.GrpCustomerNum.TabStop = false;
+			this.GrpCustomerNum.Text = "契約者数";
 			// 
 			// LblCustomerNumInvalid
 			// 
@@ -1044,7 +1044,7 @@ namespace DortaVio
 			this.ClientSize = new System.Drawing.Size(1423, 483);
 			this.Controls.Add(this.BtnJumpToHitosaraLogin);
 			this.Controls.Add(this.BtnJumpToHotpepperLogin);
-			this.Controls.Add(this.groupBox1);
+			this.Controls.Add(this.GrpCustomerNum);
 			this.Controls.Add(this.GrpShopNum);
 			this.Controls.Add(this.BtnJumpToTabelogLogin);
 			this.Controls.Add(this.LblVersion);
@@ -1061,8 +1061,8 @@ namespace DortaVio
 			((System.ComponentModel.ISupportInitialize)(this.DgvShopList)).EndInit();
 			this.GrpShopNum.ResumeLayout(false);
 			this.GrpShopNum.PerformLayout();
-			this.groupBox1.ResumeLayout(false);
-			this.groupBox1.PerformLayout();
+			this.GrpCustomerNum.ResumeLayout(false);
+			this.GrpCustomerNum.PerformLayout();
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}
