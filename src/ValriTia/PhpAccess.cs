@@ -71,62 +71,62 @@ namespace ValriTia
                     {
                         foreach (var item in list)
                         {
-                            string prmBelmeniaID = (string)item["belmenia_id"];
-                            string prmShopID = (string)item["shop_id"];
-                            string prmContentID = (string)item["content_id"];
-                            string prmLogText = (string)item["log_text"];
-                            string prmRegistDate = (string)item["regist_date"];
-                            string prmUpdateDate = (string)item["update_date"];
+                            string strBelmeniaID = (string)item["belmenia_id"];
+                            string strShopID = (string)item["shop_id"];
+                            string strContentID = (string)item["content_id"];
+                            string strLogText = (string)item["log_text"];
+                            string strRegistDate = (string)item["regist_date"];
+                            string strUpdateDate = (string)item["update_date"];
 
                             //詰める前にエラーチェック
                             StringBuilder ErrorMsg = new StringBuilder();
 
                             LogTableEntity log = new LogTableEntity();
 
-                            log.BelmeniaID = prmBelmeniaID;
-                            if (!string.IsNullOrEmpty(prmShopID))
+                            log.BelmeniaID = strBelmeniaID;
+                            if (!string.IsNullOrEmpty(strShopID))
                             {
                                 long work = 0;
-                                if (long.TryParse(prmShopID, out work))
+                                if (long.TryParse(strShopID, out work))
                                 {
                                     log.ShopID = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("shop_idエラー[" + prmShopID + "]\r\n");
+                                    ErrorMsg.Append("shop_idエラー[" + strShopID + "]\r\n");
                                 }
                             }
-                            log.ContentID = prmContentID;
-                            log.LogText = prmLogText;
-                            if (!string.IsNullOrEmpty(prmRegistDate))
+                            log.ContentID = strContentID;
+                            log.LogText = strLogText;
+                            if (!string.IsNullOrEmpty(strRegistDate))
                             {
                                 DateTime work = CommonDefine.NullDate;
-                                if (DateTime.TryParse(prmRegistDate, out work))
+                                if (DateTime.TryParse(strRegistDate, out work))
                                 {
                                     log.RegistDate = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("regist_dateエラー[" + prmRegistDate + "]\r\n");
+                                    ErrorMsg.Append("regist_dateエラー[" + strRegistDate + "]\r\n");
                                 }
                             }
-                            if (!string.IsNullOrEmpty(prmUpdateDate))
+                            if (!string.IsNullOrEmpty(strUpdateDate))
                             {
                                 DateTime work = CommonDefine.NullDate;
-                                if (DateTime.TryParse(prmUpdateDate, out work))
+                                if (DateTime.TryParse(strUpdateDate, out work))
                                 {
                                     log.UpdateDate = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("update_dateエラー[" + prmUpdateDate + "]\r\n");
+                                    ErrorMsg.Append("update_dateエラー[" + strUpdateDate + "]\r\n");
                                 }
                             }
 
                             if (!string.IsNullOrEmpty(ErrorMsg.ToString()))
                             {
                                 //エラーチェックに引っかかったレコードはスキップ
-                                ErrorMsg.Append("ShopID[" + prmShopID + "]update_date[" + prmUpdateDate + "]データをスキップします");
+                                ErrorMsg.Append("ShopID[" + strShopID + "]update_date[" + strUpdateDate + "]データをスキップします");
                                 Log.Output(Log.LogKindError, "データエラー", ErrorMsg.ToString());
                             }
                             else
@@ -160,15 +160,10 @@ namespace ValriTia
             for (int i = 0; i < 5; i++)
             {
                 DataContractJsonSerializer js = new DataContractJsonSerializer(typeof(LogTableEntity));
-                MemoryStream ms = new MemoryStream();
-                try
+                using (MemoryStream ms = new MemoryStream())
                 {
                     js.WriteObject(ms, prmLog);
                     JsonKey = Encoding.UTF8.GetString(ms.ToArray());
-                }
-                finally
-                {
-                    if (ms != null) ((IDisposable)ms).Dispose();
                 }
                 JsonKey = ConvertDateFormat(JsonKey);
                 JsonKey = "[{\"json\":" + JsonKey + "}]";
@@ -265,78 +260,78 @@ namespace ValriTia
                     {
                         foreach (var item in list)
                         {
-                            string prmShopID = (string)item["shop_id"];
-                            string prmContentID = (string)item["content_id"];
-                            string prmTimerID = (string)item["timer_id"];
-                            string prmKuusekiID = (string)item["kuuseki_id"];
-                            string prmRegistDate = (string)item["regist_date"];
-                            string prmUpdateDate = (string)item["update_date"];
+                            string strShopID = (string)item["shop_id"];
+                            string strContentID = (string)item["content_id"];
+                            string strTimerID = (string)item["timer_id"];
+                            string strKuusekiID = (string)item["kuuseki_id"];
+                            string strRegistDate = (string)item["regist_date"];
+                            string strUpdateDate = (string)item["update_date"];
 
                             //詰める前にエラーチェック
                             StringBuilder ErrorMsg = new StringBuilder();
 
-                            KuusekiEntity Work = new KuusekiEntity();
+                            KuusekiEntity entity = new KuusekiEntity();
 
-                            if (!string.IsNullOrEmpty(prmShopID))
+                            if (!string.IsNullOrEmpty(strShopID))
                             {
                                 long work = 0;
-                                if (long.TryParse(prmShopID, out work))
+                                if (long.TryParse(strShopID, out work))
                                 {
-                                    Work.ShopID = work;
+                                    entity.ShopID = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("shop_idエラー[" + prmShopID + "]\r\n");
+                                    ErrorMsg.Append("shop_idエラー[" + strShopID + "]\r\n");
                                 }
                             }
-                            Work.ContentID = prmContentID;
-                            if (!string.IsNullOrEmpty(prmTimerID))
+                            entity.ContentID = strContentID;
+                            if (!string.IsNullOrEmpty(strTimerID))
                             {
                                 int work = 0;
-                                if (int.TryParse(prmTimerID, out work))
+                                if (int.TryParse(strTimerID, out work))
                                 {
-                                    Work.TimerID = work;
+                                    entity.TimerID = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("timer_idエラー[" + prmTimerID + "]\r\n");
+                                    ErrorMsg.Append("timer_idエラー[" + strTimerID + "]\r\n");
                                 }
                             }
-                            Work.KuusekiId = prmKuusekiID;
-                            if (!string.IsNullOrEmpty(prmRegistDate))
+                            entity.KuusekiId = strKuusekiID;
+                            if (!string.IsNullOrEmpty(strRegistDate))
                             {
                                 DateTime work = CommonDefine.NullDate;
-                                if (DateTime.TryParse(prmRegistDate, out work))
+                                if (DateTime.TryParse(strRegistDate, out work))
                                 {
-                                    Work.RegistDate = work;
+                                    entity.RegistDate = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("regist_dateエラー[" + prmRegistDate + "]\r\n");
+                                    ErrorMsg.Append("regist_dateエラー[" + strRegistDate + "]\r\n");
                                 }
                             }
-                            if (!string.IsNullOrEmpty(prmUpdateDate))
+                            if (!string.IsNullOrEmpty(strUpdateDate))
                             {
                                 DateTime work = CommonDefine.NullDate;
-                                if (DateTime.TryParse(prmUpdateDate, out work))
+                                if (DateTime.TryParse(strUpdateDate, out work))
                                 {
-                                    Work.UpdateDate = work;
+                                    entity.UpdateDate = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("update_dateエラー[" + prmUpdateDate + "]\r\n");
+                                    ErrorMsg.Append("update_dateエラー[" + strUpdateDate + "]\r\n");
                                 }
                             }
 
                             if (!string.IsNullOrEmpty(ErrorMsg.ToString()))
                             {
                                 //エラーチェックに引っかかったレコードはスキップ
-                                ErrorMsg.Append("ShopID[" + prmShopID + "]update_date[" + prmUpdateDate + "]データをスキップします");
+                                ErrorMsg.Append("ShopID[" + strShopID + "]update_date[" + strUpdateDate + "]データをスキップします");
                                 Log.Output(Log.LogKindError, "データエラー", ErrorMsg.ToString());
                             }
                             else
                             {
-                                kuuseki = Work;
+                                kuuseki = entity;
                             }
                         }
                     }
@@ -407,78 +402,78 @@ namespace ValriTia
                     {
                         foreach (var item in list)
                         {
-                            string prmShopID = (string)item["shop_id"];
-                            string prmContentID = (string)item["content_id"];
-                            string prmTimerID = (string)item["timer_id"];
-                            string prmKuusekiID = (string)item["kuuseki_id"];
-                            string prmRegistDate = (string)item["regist_date"];
-                            string prmUpdateDate = (string)item["update_date"];
+                            string strShopID = (string)item["shop_id"];
+                            string strContentID = (string)item["content_id"];
+                            string strTimerID = (string)item["timer_id"];
+                            string strKuusekiID = (string)item["kuuseki_id"];
+                            string strRegistDate = (string)item["regist_date"];
+                            string strUpdateDate = (string)item["update_date"];
 
                             //詰める前にエラーチェック
                             StringBuilder ErrorMsg = new StringBuilder();
 
-                            KuusekiEntity Work = new KuusekiEntity();
+                            KuusekiEntity entity = new KuusekiEntity();
 
-                            if (!string.IsNullOrEmpty(prmShopID))
+                            if (!string.IsNullOrEmpty(strShopID))
                             {
                                 long work = 0;
-                                if (long.TryParse(prmShopID, out work))
+                                if (long.TryParse(strShopID, out work))
                                 {
-                                    Work.ShopID = work;
+                                    entity.ShopID = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("shop_idエラー[" + prmShopID + "]\r\n");
+                                    ErrorMsg.Append("shop_idエラー[" + strShopID + "]\r\n");
                                 }
                             }
-                            Work.ContentID = prmContentID;
-                            if (!string.IsNullOrEmpty(prmTimerID))
+                            entity.ContentID = strContentID;
+                            if (!string.IsNullOrEmpty(strTimerID))
                             {
                                 int work = 0;
-                                if (int.TryParse(prmTimerID, out work))
+                                if (int.TryParse(strTimerID, out work))
                                 {
-                                    Work.TimerID = work;
+                                    entity.TimerID = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("timer_idエラー[" + prmTimerID + "]\r\n");
+                                    ErrorMsg.Append("timer_idエラー[" + strTimerID + "]\r\n");
                                 }
                             }
-                            Work.KuusekiId = prmKuusekiID;
-                            if (!string.IsNullOrEmpty(prmRegistDate))
+                            entity.KuusekiId = strKuusekiID;
+                            if (!string.IsNullOrEmpty(strRegistDate))
                             {
                                 DateTime work = CommonDefine.NullDate;
-                                if (DateTime.TryParse(prmRegistDate, out work))
+                                if (DateTime.TryParse(strRegistDate, out work))
                                 {
-                                    Work.RegistDate = work;
+                                    entity.RegistDate = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("regist_dateエラー[" + prmRegistDate + "]\r\n");
+                                    ErrorMsg.Append("regist_dateエラー[" + strRegistDate + "]\r\n");
                                 }
                             }
-                            if (!string.IsNullOrEmpty(prmUpdateDate))
+                            if (!string.IsNullOrEmpty(strUpdateDate))
                             {
                                 DateTime work = CommonDefine.NullDate;
-                                if (DateTime.TryParse(prmUpdateDate, out work))
+                                if (DateTime.TryParse(strUpdateDate, out work))
                                 {
-                                    Work.UpdateDate = work;
+                                    entity.UpdateDate = work;
                                 }
                                 else
                                 {
-                                    ErrorMsg.Append("update_dateエラー[" + prmUpdateDate + "]\r\n");
+                                    ErrorMsg.Append("update_dateエラー[" + strUpdateDate + "]\r\n");
                                 }
                             }
 
                             if (!string.IsNullOrEmpty(ErrorMsg.ToString()))
                             {
                                 //エラーチェックに引っかかったレコードはスキップ
-                                ErrorMsg.Append("ShopID[" + prmShopID + "]update_date[" + prmUpdateDate + "]データをスキップします");
+                                ErrorMsg.Append("ShopID[" + strShopID + "]update_date[" + strUpdateDate + "]データをスキップします");
                                 Log.Output(Log.LogKindError, "データエラー", ErrorMsg.ToString());
                             }
                             else
                             {
-                                KuusekiList.Add(Work);
+                                KuusekiList.Add(entity);
                             }
                         }
                     }
@@ -507,15 +502,10 @@ namespace ValriTia
             for (int i = 0; i < 5; i++)
             {
                 DataContractJsonSerializer js = new DataContractJsonSerializer(typeof(KuusekiEntity));
-                MemoryStream ms = new MemoryStream();
-                try
+                using (MemoryStream ms = new MemoryStream())
                 {
                     js.WriteObject(ms, prmKuuseki);
                     JsonKey = Encoding.UTF8.GetString(ms.ToArray());
-                }
-                finally
-                {
-                    if (ms != null) ((IDisposable)ms).Dispose();
                 }
                 JsonKey = ConvertDateFormat(JsonKey);
                 JsonKey = "[{\"json\":" + JsonKey + "}]";
@@ -622,8 +612,8 @@ namespace ValriTia
                     try
                     {
 
-                        var time2 = long.Parse(division[0]);
-                        time = time.AddMilliseconds(time2);
+                        var milliseconds = long.Parse(division[0]);
+                        time = time.AddMilliseconds(milliseconds);
                         time = time.AddHours(9);
 
                         //1970/1/1になるのに何故かStringにすると変わるので回避
@@ -648,20 +638,12 @@ namespace ValriTia
 
         static private string EncryptJsonString(string prmInput)
         {
-            string Result = "";
-
-            Result = System.Web.HttpUtility.UrlEncode(CryptString.EncryptString(prmInput));
-
-            return Result;
+            return System.Web.HttpUtility.UrlEncode(CryptString.EncryptString(prmInput));
         }
 
         static private string DecryptJsonString(string prmInput)
         {
-            string Result = "";
-
-            Result = CryptString.DecryptString(prmInput);
-
-            return Result;
+            return CryptString.DecryptString(prmInput);
         }
 
         /// <summary>

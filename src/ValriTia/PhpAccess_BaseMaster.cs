@@ -52,12 +52,12 @@ namespace ValriTia
 
                 if (rtnMessage != "")
                 {
-                    JavaScriptSerializer scrr = new JavaScriptSerializer();
+                    JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                     List<Dictionary<String, Object>> lstRtn;
                     try
                     {
-                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                        lstRtn = serializer.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
                     }
                     catch (Exception ex)
                     {
@@ -474,12 +474,12 @@ namespace ValriTia
                 }
                 if (rtnMessage != "")
                 {
-                    JavaScriptSerializer scrr = new JavaScriptSerializer();
+                    JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                     List<Dictionary<String, Object>> lstRtn;
                     try
                     {
-                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                        lstRtn = serializer.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
                     }
                     catch (Exception ex)
                     {
@@ -593,12 +593,12 @@ namespace ValriTia
                 }
                 if (rtnMessage != "")
                 {
-                    JavaScriptSerializer scrr = new JavaScriptSerializer();
+                    JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                     List<Dictionary<String, Object>> lstRtn;
                     try
                     {
-                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                        lstRtn = serializer.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
                     }
                     catch (Exception ex)
                     {
@@ -722,12 +722,12 @@ namespace ValriTia
 
                 if (rtnMessage != "")
                 {
-                    JavaScriptSerializer scrr = new JavaScriptSerializer();
+                    JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                     List<Dictionary<String, Object>> lstRtn;
                     try
                     {
-                        lstRtn = scrr.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
+                        lstRtn = serializer.Deserialize<List<Dictionary<String, Object>>>(rtnMessage);
                     }
                     catch (Exception ex)
                     {

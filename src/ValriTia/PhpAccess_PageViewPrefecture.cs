@@ -24,15 +24,15 @@ namespace ValriTia
         /// <param name="prmTimeRankState">t_timerank_stateのデータ</param>
         public static void UpdateTimeRankState(TimeRankStateEntity prmTimeRankState)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
             {
-                DataContractJsonSerializer jsons = new DataContractJsonSerializer(typeof(TimeRankStateEntity));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(TimeRankStateEntity));
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    jsons.WriteObject(ms, prmTimeRankState);
+                    serializer.WriteObject(ms, prmTimeRankState);
                     json = Encoding.UTF8.GetString(ms.ToArray());
                 }
                 json = ConvertDateFormat(json);
@@ -52,12 +52,12 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if(!just_do_it)
+            if(!isSuccess)
                 Log.Output(Log.LogKindError, "更新失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
         }
 
@@ -67,15 +67,15 @@ namespace ValriTia
         /// <param name="prmTimeRankState">t_timerank_stateのデータ</param>
         public static void InsertTimeRankState(TimeRankStateEntity prmTimeRankState)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
             {
-                DataContractJsonSerializer jsons = new DataContractJsonSerializer(typeof(TimeRankStateEntity));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(TimeRankStateEntity));
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    jsons.WriteObject(ms, prmTimeRankState);
+                    serializer.WriteObject(ms, prmTimeRankState);
                     json = Encoding.UTF8.GetString(ms.ToArray());
                 }
                 json = ConvertDateFormat(json);
@@ -95,12 +95,12 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "更新失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
         }
 
@@ -111,7 +111,7 @@ namespace ValriTia
         /// <returns>失敗の場合、falseを返す</returns>
         public static bool DeleteTimeRankState(Int64 prmShopId)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
@@ -132,14 +132,14 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "削除失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
-            return just_do_it;
+            return isSuccess;
         }
         #endregion
 
@@ -150,7 +150,7 @@ namespace ValriTia
         /// <returns>テーブルのデータ、失敗の場合空のリストを返す</returns>
         public static List<PageViewEntity> FindPageView()
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             List<PageViewEntity> results = new List<PageViewEntity>();
             for (int i = 0; i < 5; i++) //几次再试
@@ -239,12 +239,12 @@ namespace ValriTia
                                 results.Add(info);
                         }
                     }
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "全件取得失敗", response);
             return results;
         }
@@ -256,7 +256,7 @@ namespace ValriTia
         /// <returns>テーブルのデータ、失敗の場合空のリストを返す</returns>
         public static List<PageViewEntity> SelectPageView(Int64 prmShopId)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             List<PageViewEntity> results = new List<PageViewEntity>();
@@ -348,12 +348,12 @@ namespace ValriTia
                                 results.Add(info);
                         }
                     }
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "取得失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
             return results;
         }
@@ -364,15 +364,15 @@ namespace ValriTia
         /// <param name="prmPageView">t_pageviewのデータ</param>
         public static void InsertPageView(PageViewEntity prmPageView)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
             {
-                DataContractJsonSerializer jsons = new DataContractJsonSerializer(typeof(PageViewEntity));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(PageViewEntity));
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    jsons.WriteObject(ms, prmPageView);
+                    serializer.WriteObject(ms, prmPageView);
                     json = Encoding.UTF8.GetString(ms.ToArray());
                 }
                 json = ConvertDateFormat(json);
@@ -392,12 +392,12 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "挿入失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
         }
 
@@ -407,15 +407,15 @@ namespace ValriTia
         /// <param name="prmPageView">t_pageviewのデータ</param>
         public static void UpdatePageView(PageViewEntity prmPageView)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
             {
-                DataContractJsonSerializer jsons = new DataContractJsonSerializer(typeof(PageViewEntity));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(PageViewEntity));
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    jsons.WriteObject(ms, prmPageView);
+                    serializer.WriteObject(ms, prmPageView);
                     json = Encoding.UTF8.GetString(ms.ToArray());
                 }
                 json = ConvertDateFormat(json);
@@ -435,12 +435,12 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "更新失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
         }
 
@@ -451,7 +451,7 @@ namespace ValriTia
         /// <returns>失敗の場合、falseを返す</returns>
         public static bool DeletePageView(Int64 prmShopId)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
@@ -472,14 +472,14 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "削除失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
-            return just_do_it;
+            return isSuccess;
         }
         #endregion
 
@@ -490,7 +490,7 @@ namespace ValriTia
         /// <returns>テーブルのデータ、失敗の場合空のリストを返す</returns>
         public static List<PrefMasterEntity> FindPrefMaster()
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             List<PrefMasterEntity> results = new List<PrefMasterEntity>();
             for (int i = 0; i < 5; i++) //几次再试
@@ -561,12 +561,12 @@ namespace ValriTia
                                 results.Add(info);
                         }
                     }
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "全件取得失敗", response);
             return results;
         }
@@ -577,15 +577,15 @@ namespace ValriTia
         /// <param name="prmPref">PrefMasterEntityのデータ</param>
         public static void InsertPrefMaster(PrefMasterEntity prmPref)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
             {
-                DataContractJsonSerializer jsons = new DataContractJsonSerializer(typeof(PrefMasterEntity));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(PrefMasterEntity));
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    jsons.WriteObject(ms, prmPref);
+                    serializer.WriteObject(ms, prmPref);
                     json = Encoding.UTF8.GetString(ms.ToArray());
                 }
                 json = ConvertDateFormat(json);
@@ -605,12 +605,12 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "挿入失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
         }
 
@@ -620,15 +620,15 @@ namespace ValriTia
         /// <param name="prmPref">PrefMasterEntityのデータ</param>
         public static void DeletePrefMaster(PrefMasterEntity prmPref)
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             string json = "";
             for (int i = 0; i < 5; i++) //几次再试
             {
-                DataContractJsonSerializer jsons = new DataContractJsonSerializer(typeof(PrefMasterEntity));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(PrefMasterEntity));
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    jsons.WriteObject(ms, prmPref);
+                    serializer.WriteObject(ms, prmPref);
                     json = Encoding.UTF8.GetString(ms.ToArray());
                 }
                 json = ConvertDateFormat(json);
@@ -648,12 +648,12 @@ namespace ValriTia
                 }
                 if (response == "0") //成功の場合
                 {
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "削除失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + response);
         }
         #endregion
@@ -665,7 +665,7 @@ namespace ValriTia
         /// <returns>テーブルのデータ、失敗の場合空のリストを返す</returns>
         public static List<ServerMasterEntity> FindServerMaster()
         {
-            bool just_do_it = false;
+            bool isSuccess = false;
             string response = "";
             List<ServerMasterEntity> results = new List<ServerMasterEntity>();
             for (int i = 0; i < 5; i++) //几次再试
@@ -752,12 +752,12 @@ namespace ValriTia
                                 results.Add(info);
                         }
                     }
-                    just_do_it = true;
+                    isSuccess = true;
                     break;
                 }
             }
             //失敗記録
-            if (!just_do_it)
+            if (!isSuccess)
                 Log.Output(Log.LogKindError, "全件取得失敗", response);
             return results;
         }

@@ -61,7 +61,7 @@ namespace ValriTia
 					{
 						foreach (Dictionary<string, object> objJson in objJsonData)
 						{
-							string strShopID = (string)(objJson["shop_id"]);
+							string strShopID = (string)objJson["shop_id"];
 							string strThemeID = (string)objJson["theme_id"];
 							string strTimeRankTimerExists = (string)objJson["timerank_timer_exists"];
 							string strRegistDate = (string)objJson["regist_date"];
@@ -74,7 +74,7 @@ namespace ValriTia
 								long lngShopID = 0;
 								if (long.TryParse(strShopID, out lngShopID))
 								{
-									objShopTheme.ShopID = (long)lngShopID;
+									objShopTheme.ShopID = lngShopID;
 								}
 								else
 								{
@@ -90,7 +90,7 @@ namespace ValriTia
 								long lngThemeID = 0;
 								if (long.TryParse(strThemeID, out lngThemeID))
 								{
-									objShopTheme.ThemeID = (long)lngThemeID;
+									objShopTheme.ThemeID = lngThemeID;
 								}
 								else
 								{
@@ -328,7 +328,7 @@ namespace ValriTia
 					{
 						foreach (Dictionary<string, object> objJson in objJsonData)
 						{
-							string strShopID = (string)(objJson["shop_id"]);
+							string strShopID = (string)objJson["shop_id"];
 							string strContentID = (string)objJson["content_id"];
 							string strTimerID = (string)objJson["timer_id"];
 							string strTime = (string)objJson["time"];
@@ -344,7 +344,7 @@ namespace ValriTia
 								long lngShopID = 0;
 								if (long.TryParse(strShopID, out lngShopID))
 								{
-									objTimer.ShopID = (long)lngShopID;
+									objTimer.ShopID = lngShopID;
 								}
 								else
 								{
@@ -370,7 +370,7 @@ namespace ValriTia
 								int intTimerID = 0;
 								if (int.TryParse(strTimerID, out intTimerID))
 								{
-									objTimer.TimerID = (int)intTimerID;
+									objTimer.TimerID = intTimerID;
 								}
 								else
 								{
@@ -388,7 +388,7 @@ namespace ValriTia
 								int intTemplateID = 0;
 								if (int.TryParse(strTemplateID, out intTemplateID))
 								{
-									objTimer.TemplateID = (int)intTemplateID;
+									objTimer.TemplateID = intTemplateID;
 								}
 								else
 								{
@@ -486,7 +486,7 @@ namespace ValriTia
 					{
 						foreach (Dictionary<string, object> objJson in objJsonData)
 						{
-							string strShopID = (string)(objJson["shop_id"]);
+							string strShopID = (string)objJson["shop_id"];
 							string strContentID = (string)objJson["content_id"];
 							string strTimerID = (string)objJson["timer_id"];
 							string strTime = (string)objJson["time"];
@@ -502,7 +502,7 @@ namespace ValriTia
 								long lngShopID = 0;
 								if (long.TryParse(strShopID, out lngShopID))
 								{
-									objTimer.ShopID = (long)lngShopID;
+									objTimer.ShopID = lngShopID;
 								}
 								else
 								{
@@ -528,7 +528,7 @@ namespace ValriTia
 								int intTimerID = 0;
 								if (int.TryParse(strTimerID, out intTimerID))
 								{
-									objTimer.TimerID = (int)intTimerID;
+									objTimer.TimerID = intTimerID;
 								}
 								else
 								{
@@ -546,7 +546,7 @@ namespace ValriTia
 								int intTemplateID = 0;
 								if (int.TryParse(strTemplateID, out intTemplateID))
 								{
-									objTimer.TemplateID = (int)intTemplateID;
+									objTimer.TemplateID = intTemplateID;
 								}
 								else
 								{
@@ -645,7 +645,7 @@ namespace ValriTia
 					{
 						foreach (Dictionary<string, object> objJson in objJsonData)
 						{
-							string strShopID = (string)(objJson["shop_id"]);
+							string strShopID = (string)objJson["shop_id"];
 							string strContentID = (string)objJson["content_id"];
 							string strTimerID = (string)objJson["timer_id"];
 							string strTime = (string)objJson["time"];
@@ -661,7 +661,7 @@ namespace ValriTia
 								long lngShopID = 0;
 								if (long.TryParse(strShopID, out lngShopID))
 								{
-									objTimer.ShopID = (long)lngShopID;
+									objTimer.ShopID = lngShopID;
 								}
 								else
 								{
@@ -687,7 +687,7 @@ namespace ValriTia
 								int intTimerID = 0;
 								if (int.TryParse(strTimerID, out intTimerID))
 								{
-									objTimer.TimerID = (int)intTimerID;
+									objTimer.TimerID = intTimerID;
 								}
 								else
 								{
@@ -705,7 +705,7 @@ namespace ValriTia
 								int intTemplateID = 0;
 								if (int.TryParse(strTemplateID, out intTemplateID))
 								{
-									objTimer.TemplateID = (int)intTemplateID;
+									objTimer.TemplateID = intTemplateID;
 								}
 								else
 								{

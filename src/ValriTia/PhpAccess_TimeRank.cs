@@ -20,7 +20,7 @@ namespace ValriTia
 		/// <returns>t_timerank</returns>
         public static List<TimeRankEntity> SelectTimeRank(long prmThemeId)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -149,12 +149,12 @@ namespace ValriTia
                         }
                     }
                     // 成功扱い
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "取得失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }
@@ -219,7 +219,7 @@ namespace ValriTia
         /// <param name="prmTimeRank">t_timerank</param>
         public static void InsertTimeRank(TimeRankEntity prmTimeRank)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -254,12 +254,12 @@ namespace ValriTia
                 //応答チェック
                 if (Response == "0")
                 {
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "挿入失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }
@@ -271,7 +271,7 @@ namespace ValriTia
         /// <param name="prmThemeId">テーマID</param>
         public static void DeleteTimeRank(long prmThemeId)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -299,12 +299,12 @@ namespace ValriTia
                 //応答チェック
                 if (Response == "0")
                 {
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "削除失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }

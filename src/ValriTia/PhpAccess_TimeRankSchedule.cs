@@ -19,7 +19,7 @@ namespace ValriTia
         /// <param name="prmSchedule">タイムランクスケジュール</param>
         public static void InsertTimeRankSchedule(TimeRankScheduleEntity prmSchedule)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -54,12 +54,12 @@ namespace ValriTia
                 //応答チェック
                 if (Response == "0")
                 {
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "挿入失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }
@@ -71,7 +71,7 @@ namespace ValriTia
         /// <param name="prmThemeId">テーマID</param>
         public static void DeleteTimeRankSchedule(long prmThemeId)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -99,12 +99,12 @@ namespace ValriTia
                 //応答チェック
                 if (Response == "0")
                 {
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "削除失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }

@@ -21,7 +21,7 @@ namespace ValriTia
         /// <returns>t_timerank_shopnum</returns>
         public static TimeRankShopNumEntity SelectTimeRankShopNum(long prmThemeId, string prmThemeType)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -153,12 +153,12 @@ namespace ValriTia
                         }
                     }
                     // 成功扱い
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "取得失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }
@@ -172,7 +172,7 @@ namespace ValriTia
         /// <param name="prmTimeRankShopNum">t_timerank_shopnum</param>
         public static void InsertTimeRankShopNum(TimeRankShopNumEntity prmTimeRankShopNum)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -207,12 +207,12 @@ namespace ValriTia
                 //応答チェック
                 if (Response == "0")
                 {
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "挿入失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }
@@ -224,7 +224,7 @@ namespace ValriTia
         /// <param name="prmTimeRankShopNum">t_timerank_shopnum</param>
         public static void UpdateTimeRankShopNum(TimeRankShopNumEntity prmTimeRankShopNum)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -259,12 +259,12 @@ namespace ValriTia
                 //応答チェック
                 if (Response == "0")
                 {
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "更新失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }

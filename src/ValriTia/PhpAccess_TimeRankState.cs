@@ -20,7 +20,7 @@ namespace ValriTia
 		/// <returns>t_timerank_state</returns>
         public static TimeRankStateEntity SelectTimeRankState(long prmShopId, string prmContentId)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -171,12 +171,12 @@ namespace ValriTia
                         }
                     }
                     // 成功扱い
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "取得失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }
@@ -191,7 +191,7 @@ namespace ValriTia
 		/// <returns>t_timerank_state</returns>
         public static List<TimeRankStateEntity> SelectTimeRankStateByThemeId(long prmThemeId)
         {
-            bool ErrFlg = false;
+            bool IsSuccess = false;
             String Response = "";
             String JsonString = "";
 
@@ -341,12 +341,12 @@ namespace ValriTia
                         }
                     }
                     // 成功扱い
-                    ErrFlg = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
-            if (!ErrFlg)
+            if (!IsSuccess)
             {
                 Log.Output(Log.LogKindError, "取得失敗", "json:\r\n" + JsonString + "\r\nResponse:\r\n" + Response);
             }

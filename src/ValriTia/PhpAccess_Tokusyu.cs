@@ -23,7 +23,7 @@ namespace ValriTia
         public static List<TokusyuEntity> FindTokusyu()
         {
             //エラー発生判定
-            bool IsError = false;
+            bool IsSuccess = false;
             //レスポンス内容
             string Response = "";
             //結果格納用
@@ -188,13 +188,13 @@ namespace ValriTia
                     }
 
                     //エラー発生無し
-                    IsError = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
             //エラー発生？
-            if (IsError == false)
+            if (IsSuccess == false)
             {
                 Log.Output(Log.LogKindError, "全件取得失敗", Response);
             }
@@ -209,7 +209,7 @@ namespace ValriTia
         public static List<TokusyuEntity> SelectTokusyu(long prmShopId)
         {
             //エラー発生判定
-            bool IsError = false;
+            bool IsSuccess = false;
             //レスポンス内容
             string Response = "";
             //送信用json
@@ -381,13 +381,13 @@ namespace ValriTia
                     }
 
                     //エラー発生無し
-                    IsError = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
             //エラー発生？
-            if (IsError == false)
+            if (IsSuccess == false)
             {
                 Log.Output(Log.LogKindError, "取得失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + Response);
             }
@@ -404,7 +404,7 @@ namespace ValriTia
         public static TokusyuEntity SelectTokusyu(long prmShopId, string prmSubContentId, int prmTemplateId)
         {
             //エラー発生判定
-            bool IsError = false;
+            bool IsSuccess = false;
             //レスポンス内容
             string Response = "";
             //送信用json
@@ -578,13 +578,13 @@ namespace ValriTia
                     }
 
                     //エラー発生無し
-                    IsError = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
             //エラー発生？
-            if (IsError == false)
+            if (IsSuccess == false)
             {
                 Log.Output(Log.LogKindError, "取得失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + Response);
             }
@@ -598,7 +598,7 @@ namespace ValriTia
         public static void InsertTokusyu(TokusyuEntity prmTokusyu)
         {
             //エラー発生判定
-            bool IsError = false;
+            bool IsSuccess = false;
             //レスポンス内容
             string Response = "";
             //送信用json
@@ -638,13 +638,13 @@ namespace ValriTia
                 if (Response == "0")
                 {
                     //エラー発生無し
-                    IsError = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
             //エラー発生？
-            if (IsError == false)
+            if (IsSuccess == false)
             {
                 Log.Output(Log.LogKindError, "挿入失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + Response);
             }
@@ -656,7 +656,7 @@ namespace ValriTia
         public static void UpdateTokusyu(TokusyuEntity prmTokusyu)
         {
             //エラー発生判定
-            bool IsError = false;
+            bool IsSuccess = false;
             //レスポンス内容
             string Response = "";
             //送信用json
@@ -696,13 +696,13 @@ namespace ValriTia
                 if (Response == "0")
                 {
                     //エラー発生無し
-                    IsError = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
             //エラー発生？
-            if (IsError == false)
+            if (IsSuccess == false)
             {
                 Log.Output(Log.LogKindError, "更新失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + Response);
             }
@@ -714,7 +714,7 @@ namespace ValriTia
         public static bool DeleteTokusyu(long prmShopId)
         {
             //エラー発生判定
-            bool IsError = false;
+            bool IsSuccess = false;
             //レスポンス内容
             string Response = "";
             //送信用json
@@ -746,13 +746,13 @@ namespace ValriTia
                 if (Response == "0")
                 {
                     //エラー発生無し
-                    IsError = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
             //エラー発生？
-            if (IsError == false)
+            if (IsSuccess == false)
             {
                 Log.Output(Log.LogKindError, "削除失敗", "json:\r\n" + json + "\r\nResponse:\r\n" + Response);
                 return false;
@@ -769,7 +769,7 @@ namespace ValriTia
         public static List<SaishinEntity> FindSaishin()
         {
             //エラー発生判定
-            bool IsError = false;
+            bool IsSuccess = false;
             //レスポンス内容
             string Response = "";
             //結果格納用
@@ -958,13 +958,13 @@ namespace ValriTia
                     }
 
                     //エラー発生無し
-                    IsError = true;
+                    IsSuccess = true;
                     break;
                 }
             }
 
             //エラー発生？
-            if (IsError == false)
+            if (IsSuccess == false)
             {
                 Log.Output(Log.LogKindError, "全件取得失敗", Response);
             }

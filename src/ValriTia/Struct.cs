@@ -809,10 +809,10 @@ namespace ValriTia
 
             if (!input.Equals(""))
             {
-                string[] output2 = input.Split(split, StringSplitOptions.None);
+                string[] parts = input.Split(split, StringSplitOptions.None);
                 int literal = 0;
 
-                foreach (string str in output2)
+                foreach (string str in parts)
                 {
                     if (!(input.StartsWith(@"\u") || literal != 0))
                     {
@@ -829,7 +829,7 @@ namespace ValriTia
                         if (str.Length > 4)
                         {
                             output += ValriTia.Convert.GetUnicodeCharacter(str.Substring(0, 4));
-                            tmpOutput = str.Substring(4).ToString();
+                            tmpOutput = str.Substring(4);
                             tmpOutput = tmpOutput.Replace("\\t", "\t");
                             tmpOutput = tmpOutput.Replace("\\r", "\r");
                             tmpOutput = tmpOutput.Replace("\\n", "\n");
@@ -967,16 +967,16 @@ namespace ValriTia
                 aes.Padding = PaddingMode.Zeros;
 
                 byte[] source = System.Convert.FromBase64String(prmInput);
-                byte[] key = new byte[16];
-                System.Array.Copy(source, 0, key, 0, 16);
-                aes.IV = key;
+                byte[] iv = new byte[16];
+                System.Array.Copy(source, 0, iv, 0, 16);
+                aes.IV = iv;
 
                 byte[] toDecrypt = new byte[source.Length - 16];
                 System.Array.Copy(source, 16, toDecrypt, 0, source.Length - 16);
 
-                using (ICryptoTransform encryptor = aes.CreateDecryptor())
+                using (ICryptoTransform decryptor = aes.CreateDecryptor())
                 {
-                    byte[] dest = encryptor.TransformFinalBlock(toDecrypt, 0, toDecrypt.Length);
+                    byte[] dest = decryptor.TransformFinalBlock(toDecrypt, 0, toDecrypt.Length);
                     returnString = System.Text.Encoding.UTF8.GetString(dest);
                     returnString = returnString.Replace("\0", "");
                 }
