@@ -11,7 +11,7 @@ using System.Web;
 namespace ValriTia
 {
     /// <summary>
-    /// PHPクラスティング
+    /// PHPアクセスクラス
     /// </summary>
     public static partial class PhpAccess
     {

@@ -66,15 +66,15 @@ namespace ValriTia
 
 					if (deserializedResult.Count > 0)
 					{
-						foreach (Dictionary<string, object> DataList in deserializedResult)
+						foreach (Dictionary<string, object> Row in deserializedResult)
 						{
-							string sShopId = (string)DataList["shop_id"];
-							string sThemeId = (string)DataList["theme_id"];
-							string sThemeType = (string)DataList["theme_type"];
-							string sTimerId = (string)DataList["timer_id"];
-							string sTime = (string)DataList["time"];
-							string sRegistDate = (string)DataList["regist_date"];
-							string sUpdateDate = (string)DataList["update_date"];
+							string sShopId = (string)Row["shop_id"];
+							string sThemeId = (string)Row["theme_id"];
+							string sThemeType = (string)Row["theme_type"];
+							string sTimerId = (string)Row["timer_id"];
+							string sTime = (string)Row["time"];
+							string sRegistDate = (string)Row["regist_date"];
+							string sUpdateDate = (string)Row["update_date"];
 
 							StringBuilder sbError = new StringBuilder();
 							TimeRankTimerEntity entity = new TimeRankTimerEntity();
@@ -231,15 +231,15 @@ namespace ValriTia
 
 					if (deserializedResult.Count > 0)
 					{
-						foreach (Dictionary<string, object> DataList in deserializedResult)
+						foreach (Dictionary<string, object> Row in deserializedResult)
 						{
-							string sShopId = (string)DataList["shop_id"];
-							string sThemeId = (string)DataList["theme_id"];
-							string sThemeType = (string)DataList["theme_type"];
-							string sTimerId = (string)DataList["timer_id"];
-							string sTime = (string)DataList["time"];
-							string sRegistDate = (string)DataList["regist_date"];
-							string sUpdateDate = (string)DataList["update_date"];
+							string sShopId = (string)Row["shop_id"];
+							string sThemeId = (string)Row["theme_id"];
+							string sThemeType = (string)Row["theme_type"];
+							string sTimerId = (string)Row["timer_id"];
+							string sTime = (string)Row["time"];
+							string sRegistDate = (string)Row["regist_date"];
+							string sUpdateDate = (string)Row["update_date"];
 
 							StringBuilder sbError = new StringBuilder();
 							TimeRankTimerEntity entity = new TimeRankTimerEntity();
@@ -397,15 +397,15 @@ namespace ValriTia
 
 					if (deserializedResult.Count > 0)
 					{
-						foreach (Dictionary<string, object> DataList in deserializedResult)
+						foreach (Dictionary<string, object> Row in deserializedResult)
 						{
-							string sShopId = (string)DataList["shop_id"];
-							string sThemeId = (string)DataList["theme_id"];
-							string sThemeType = (string)DataList["theme_type"];
-							string sTimerId = (string)DataList["timer_id"];
-							string sTime = (string)DataList["time"];
-							string sRegistDate = (string)DataList["regist_date"];
-							string sUpdateDate = (string)DataList["update_date"];
+							string sShopId = (string)Row["shop_id"];
+							string sThemeId = (string)Row["theme_id"];
+							string sThemeType = (string)Row["theme_type"];
+							string sTimerId = (string)Row["timer_id"];
+							string sTime = (string)Row["time"];
+							string sRegistDate = (string)Row["regist_date"];
+							string sUpdateDate = (string)Row["update_date"];
 
 							StringBuilder sbError = new StringBuilder();
 							TimeRankTimerEntity entity = new TimeRankTimerEntity();
@@ -564,15 +564,15 @@ namespace ValriTia
 
 					if (deserializedResult.Count > 0)
 					{
-						foreach (Dictionary<string, object> DataList in deserializedResult)
+						foreach (Dictionary<string, object> Row in deserializedResult)
 						{
-							string sShopId = (string)DataList["shop_id"];
-							string sThemeId = (string)DataList["theme_id"];
-							string sThemeType = (string)DataList["theme_type"];
-							string sTimerId = (string)DataList["timer_id"];
-							string sTime = (string)DataList["time"];
-							string sRegistDate = (string)DataList["regist_date"];
-							string sUpdateDate = (string)DataList["update_date"];
+							string sShopId = (string)Row["shop_id"];
+							string sThemeId = (string)Row["theme_id"];
+							string sThemeType = (string)Row["theme_type"];
+							string sTimerId = (string)Row["timer_id"];
+							string sTime = (string)Row["time"];
+							string sRegistDate = (string)Row["regist_date"];
+							string sUpdateDate = (string)Row["update_date"];
 
 							StringBuilder sbError = new StringBuilder();
 							TimeRankTimerEntity entity = new TimeRankTimerEntity();

@@ -23,16 +23,10 @@ namespace ValriTia
             {
                 // JSON文字列に変換
                 System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(HotpepperMessageEntity));
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                try
+                using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
                 {
                     ser.WriteObject(ms, prmHotpepperMessage);
                     json = Encoding.UTF8.GetString(ms.ToArray());
-                }
-                finally
-                {
-                    if (ms != null)
-                        ms.Dispose();
                 }
 
                 json = ConvertDateFormat(json);
@@ -414,16 +408,10 @@ namespace ValriTia
             {
                 // JSON文字列に変換
                 System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(UpdateCountEntity));
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                try
+                using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
                 {
                     ser.WriteObject(ms, prmUpdateCount);
                     json = Encoding.UTF8.GetString(ms.ToArray());
-                }
-                finally
-                {
-                    if (ms != null)
-                        ms.Dispose();
                 }
 
                 json = ConvertDateFormat(json);
@@ -472,16 +460,10 @@ namespace ValriTia
             {
                 // JSON文字列に変換
                 System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(UpdateCountEntity));
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                try
+                using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
                 {
                     ser.WriteObject(ms, prmUpdateCount);
                     json = Encoding.UTF8.GetString(ms.ToArray());
-                }
-                finally
-                {
-                    if (ms != null)
-                        ms.Dispose();
                 }
 
                 json = ConvertDateFormat(json);
@@ -949,16 +931,10 @@ namespace ValriTia
             {
                 // JSON文字列に変換
                 System.Runtime.Serialization.Json.DataContractJsonSerializer ser = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(TimeRankScheduleEntity));
-                System.IO.MemoryStream ms = new System.IO.MemoryStream();
-                try
+                using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
                 {
                     ser.WriteObject(ms, prmSchedule);
                     json = Encoding.UTF8.GetString(ms.ToArray());
-                }
-                finally
-                {
-                    if (ms != null)
-                        ms.Dispose();
                 }
 
                 json = ConvertDateFormat(json);

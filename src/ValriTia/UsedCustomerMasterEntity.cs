@@ -21,17 +21,17 @@ namespace ValriTia
             }
         }
         //日付
-        private DateTime _date;
+        private DateTime _registDate;
         [DataMember(Name = "regist_date")]
         public DateTime RegistDate
         {
             get
             {
-                return _date;
+                return _registDate;
             }
             set
             {
-                _date = value;
+                _registDate = value;
             }
         }
 
