@@ -67,17 +67,17 @@ namespace ValriTia
 
                     if (lstRtn.Count > 0)
                     {
-                        foreach (Dictionary<String, Object> json2 in lstRtn)
+                        foreach (Dictionary<String, Object> row in lstRtn)
                         {
-                            string strServerId = (string)json2["server_id"];
-                            string strIPAddress = (string)json2["ip_address"];
-                            string strUserId = (string)json2["user_id"];
-                            string strUserPassword = (string)json2["user_password"];
-                            string strControlPanelUrl = (string)json2["control_panel_url"];
-                            string strServerState = (string)json2["server_state"];
-                            string strServerNote = (string)json2["server_note"];
-                            string strRegistDate = (string)json2["regist_date"];
-                            string strUpdateDate = (string)json2["update_date"];
+                            string strServerId = (string)row["server_id"];
+                            string strIPAddress = (string)row["ip_address"];
+                            string strUserId = (string)row["user_id"];
+                            string strUserPassword = (string)row["user_password"];
+                            string strControlPanelUrl = (string)row["control_panel_url"];
+                            string strServerState = (string)row["server_state"];
+                            string strServerNote = (string)row["server_note"];
+                            string strRegistDate = (string)row["regist_date"];
+                            string strUpdateDate = (string)row["update_date"];
 
                             StringBuilder sbErrMsg = new StringBuilder();
                             ServerMasterEntity tmpobj = new ServerMasterEntity();
@@ -489,12 +489,12 @@ namespace ValriTia
 
                     if (lstRtn.Count > 0)
                     {
-                        foreach (Dictionary<String, Object> json in lstRtn)
+                        foreach (Dictionary<String, Object> row in lstRtn)
                         {
-                            string strYoubiID = (string)json["youbi_id"];
-                            string strYoubiName = (string)json["youbi_name"];
-                            string strRegistDate = (string)json["regist_date"];
-                            string strUpdateDate = (string)json["update_date"];
+                            string strYoubiID = (string)row["youbi_id"];
+                            string strYoubiName = (string)row["youbi_name"];
+                            string strRegistDate = (string)row["regist_date"];
+                            string strUpdateDate = (string)row["update_date"];
 
                             StringBuilder sbErrMsg = new StringBuilder();
                             YoubiMasterEntity tmpobj = new YoubiMasterEntity();
@@ -608,14 +608,14 @@ namespace ValriTia
 
                     if (lstRtn.Count > 0)
                     {
-                        foreach (Dictionary<String, Object> json in lstRtn)
+                        foreach (Dictionary<String, Object> row in lstRtn)
                         {
-                            string strBelmeniaID = (string)json["belmenia_id"];
-                            string strShopID = (string)json["shop_id"];
-                            string strContentID = (string)json["content_id"];
-                            string strLogText = (string)json["log_text"];
-                            string strRegistDate = (string)json["regist_date"];
-                            string strUpdateDate = (string)json["update_date"];
+                            string strBelmeniaID = (string)row["belmenia_id"];
+                            string strShopID = (string)row["shop_id"];
+                            string strContentID = (string)row["content_id"];
+                            string strLogText = (string)row["log_text"];
+                            string strRegistDate = (string)row["regist_date"];
+                            string strUpdateDate = (string)row["update_date"];
 
                             StringBuilder sbErrMsg = new StringBuilder();
                             LogTableEntity tmpobj = new LogTableEntity();
@@ -737,14 +737,14 @@ namespace ValriTia
 
                     if (lstRtn.Count > 0)
                     {
-                        foreach (Dictionary<String, Object> json2 in lstRtn)
+                        foreach (Dictionary<String, Object> row in lstRtn)
                         {
-                            string strBelmeniaID = (string)json2["belmenia_id"];
-                            string strShopID = (string)json2["shop_id"];
-                            string strContentID = (string)json2["content_id"];
-                            string strLogText = (string)json2["log_text"];
-                            string strRegistDate = (string)json2["regist_date"];
-                            string strUpdateDate = (string)json2["update_date"];
+                            string strBelmeniaID = (string)row["belmenia_id"];
+                            string strShopID = (string)row["shop_id"];
+                            string strContentID = (string)row["content_id"];
+                            string strLogText = (string)row["log_text"];
+                            string strRegistDate = (string)row["regist_date"];
+                            string strUpdateDate = (string)row["update_date"];
 
                             StringBuilder sbErrMsg = new StringBuilder();
                             LogTableEntity tmpobj = new LogTableEntity();

@@ -58,10 +58,10 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> dict;
+                    List<Dictionary<string, object>> list;
                     try
                     {
-                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                        list = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
                     }
                     catch (Exception ex)
                     {
@@ -69,9 +69,9 @@ namespace ValriTia
                         continue;
                     }
 
-                    if (dict.Count > 0)
+                    if (list.Count > 0)
                     {
-                        foreach (var item in dict)
+                        foreach (var item in list)
                         {
                             //取得
                             string shop_id = (string)item["shop_id"];
@@ -254,10 +254,10 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> dict;
+                    List<Dictionary<string, object>> list;
                     try
                     {
-                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                        list = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
                     }
                     catch (Exception ex)
                     {
@@ -265,9 +265,9 @@ namespace ValriTia
                         continue;
                     }
 
-                    if (dict.Count > 0)
+                    if (list.Count > 0)
                     {
-                        foreach (var item in dict)
+                        foreach (var item in list)
                         {
                             //取得
                             string shop_id = (string)item["shop_id"];
@@ -617,10 +617,10 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> dict;
+                    List<Dictionary<string, object>> list;
                     try
                     {
-                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                        list = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
                     }
                     catch (Exception ex)
                     {
@@ -628,9 +628,9 @@ namespace ValriTia
                         continue;
                     }
 
-                    if (dict.Count > 0)
+                    if (list.Count > 0)
                     {
-                        foreach (var item in dict)
+                        foreach (var item in list)
                         {
                             //取得
                             string shop_id = (string)item["shop_id"];
@@ -828,10 +828,10 @@ namespace ValriTia
                 {
                     //デシリアライズ
                     JavaScriptSerializer jsSerialize = new JavaScriptSerializer();
-                    List<Dictionary<string, object>> dict;
+                    List<Dictionary<string, object>> list;
                     try
                     {
-                        dict = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
+                        list = jsSerialize.Deserialize<List<Dictionary<string, object>>>(serverJson);
                     }
                     catch (Exception ex)
                     {
@@ -839,9 +839,9 @@ namespace ValriTia
                         continue;
                     }
 
-                    if (dict.Count > 0)
+                    if (list.Count > 0)
                     {
-                        foreach (var item in dict)
+                        foreach (var item in list)
                         {
                             //取得
                             string shop_id = (string)item["shop_id"];

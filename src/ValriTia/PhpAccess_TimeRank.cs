@@ -64,13 +64,13 @@ namespace ValriTia
                     }
                     if (RespObject.Count > 0)
                     {
-                        foreach (var PhpDataSet in RespObject)
+                        foreach (var Row in RespObject)
                         {
-                            var ThemeID = (string)PhpDataSet["theme_id"];
-                            var WriteDate = (string)PhpDataSet["write_date"];
-                            var ThemeType = (string)PhpDataSet["theme_type"];
-                            var RegistDate = (string)PhpDataSet["regist_date"];
-                            var UpdateDate = (string)PhpDataSet["update_date"];
+                            var ThemeID = (string)Row["theme_id"];
+                            var WriteDate = (string)Row["write_date"];
+                            var ThemeType = (string)Row["theme_type"];
+                            var RegistDate = (string)Row["regist_date"];
+                            var UpdateDate = (string)Row["update_date"];
 
                             StringBuilder ErrMessage = new StringBuilder();
                             TimeRankEntity ReturnTimeRankData = new TimeRankEntity();

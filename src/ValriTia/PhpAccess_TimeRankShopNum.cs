@@ -65,13 +65,13 @@ namespace ValriTia
                     }
                     if (RespObject.Count > 0)
                     {
-                        foreach (var PhpDataSet in RespObject)
+                        foreach (var Row in RespObject)
                         {
-                            var ThemeID = (string)PhpDataSet["theme_id"];
-                            var ThemeType = (string)PhpDataSet["theme_type"];
-                            var ShopNum = (string)PhpDataSet["shop_num"];
-                            var RegistDate = (string)PhpDataSet["regist_date"];
-                            var UpdateDate = (string)PhpDataSet["update_date"];
+                            var ThemeID = (string)Row["theme_id"];
+                            var ThemeType = (string)Row["theme_type"];
+                            var ShopNum = (string)Row["shop_num"];
+                            var RegistDate = (string)Row["regist_date"];
+                            var UpdateDate = (string)Row["update_date"];
 
                             StringBuilder ErrMessage = new StringBuilder();
                             TimeRankShopNumEntity ReturnTimeRankShopNum = new TimeRankShopNumEntity();

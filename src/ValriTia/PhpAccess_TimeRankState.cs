@@ -64,16 +64,16 @@ namespace ValriTia
                     }
                     if (RespObject.Count > 0)
                     {
-                        foreach (var PhpDataSet in RespObject)
+                        foreach (var Row in RespObject)
                         {
-                            var ShopID = (string)PhpDataSet["shop_id"];
-                            var ContentID = (string)PhpDataSet["content_id"];
-                            var PrefID = (string)PhpDataSet["pref_id"];
-                            var ThemeID = (string)PhpDataSet["theme_id"];
-                            var ThemeType = (string)PhpDataSet["theme_type"];
-                            var TimerState = (string)PhpDataSet["timer_state"];
-                            var RegistDate = (string)PhpDataSet["regist_date"];
-                            var UpdateDate = (string)PhpDataSet["update_date"];
+                            var ShopID = (string)Row["shop_id"];
+                            var ContentID = (string)Row["content_id"];
+                            var PrefID = (string)Row["pref_id"];
+                            var ThemeID = (string)Row["theme_id"];
+                            var ThemeType = (string)Row["theme_type"];
+                            var TimerState = (string)Row["timer_state"];
+                            var RegistDate = (string)Row["regist_date"];
+                            var UpdateDate = (string)Row["update_date"];
 
                             StringBuilder ErrMessage = new StringBuilder();
                             TimeRankStateEntity ReturnTimeRankState = new TimeRankStateEntity();
@@ -235,16 +235,16 @@ namespace ValriTia
                     }
                     if (RespObject.Count > 0)
                     {
-                        foreach (var PhpDataSet in RespObject)
+                        foreach (var Row in RespObject)
                         {
-                            var ShopID = (string)PhpDataSet["shop_id"];
-                            var ContentID = (string)PhpDataSet["content_id"];
-                            var PrefID = (string)PhpDataSet["pref_id"];
-                            var ThemeID = (string)PhpDataSet["theme_id"];
-                            var ThemeType = (string)PhpDataSet["theme_type"];
-                            var TimerState = (string)PhpDataSet["timer_state"];
-                            var RegistDate = (string)PhpDataSet["regist_date"];
-                            var UpdateDate = (string)PhpDataSet["update_date"];
+                            var ShopID = (string)Row["shop_id"];
+                            var ContentID = (string)Row["content_id"];
+                            var PrefID = (string)Row["pref_id"];
+                            var ThemeID = (string)Row["theme_id"];
+                            var ThemeType = (string)Row["theme_type"];
+                            var TimerState = (string)Row["timer_state"];
+                            var RegistDate = (string)Row["regist_date"];
+                            var UpdateDate = (string)Row["update_date"];
 
                             StringBuilder ErrMessage = new StringBuilder();
                             TimeRankStateEntity ReturnTimeRankState = new TimeRankStateEntity();
