@@ -56,8 +56,8 @@ namespace ValriTia
 
                     if (jsonResponse != "")
                     {
-                        var json = new JavaScriptSerializer();
-                        List<Dictionary<string, object>> result = json.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
+                        var serializer = new JavaScriptSerializer();
+                        List<Dictionary<string, object>> result = serializer.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
 
                         if (result.Count > 0)
                         {
@@ -392,8 +392,8 @@ namespace ValriTia
 
                     if (jsonResponse != "")
                     {
-                        var json = new JavaScriptSerializer();
-                        List<Dictionary<string, object>> result = json.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
+                        var serializer = new JavaScriptSerializer();
+                        List<Dictionary<string, object>> result = serializer.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
 
                         if (result.Count > 0)
                         {
@@ -541,8 +541,8 @@ namespace ValriTia
 
                     if (jsonResponse != "")
                     {
-                        var json = new JavaScriptSerializer();
-                        List<Dictionary<string, object>> result = json.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
+                        var serializer = new JavaScriptSerializer();
+                        List<Dictionary<string, object>> result = serializer.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
 
                         if (result.Count > 0)
                         {
@@ -697,8 +697,8 @@ namespace ValriTia
 
                     if (jsonResponse != "")
                     {
-                        var json = new JavaScriptSerializer();
-                        List<Dictionary<string, object>> result = json.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
+                        var serializer = new JavaScriptSerializer();
+                        List<Dictionary<string, object>> result = serializer.Deserialize<List<Dictionary<string, object>>>(jsonResponse);
 
                         if (result.Count > 0)
                         {

@@ -137,12 +137,12 @@ namespace ValriTia
 
                 if (response != "")
                 {
-                    JavaScriptSerializer json = new JavaScriptSerializer();
+                    JavaScriptSerializer serializer = new JavaScriptSerializer();
                     //JSONにパース
                     List<Dictionary<string, object>> resultList;
                     try
                     {
-                        resultList = json.Deserialize<List<Dictionary<string, object>>>(response);
+                        resultList = serializer.Deserialize<List<Dictionary<string, object>>>(response);
                     }
                     catch (Exception e)
                     {
