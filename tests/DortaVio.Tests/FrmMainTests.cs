@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using ValriTia;
 using Xunit;
 using static DortaVio.Tests.ApiServerFixture;
@@ -16,10 +17,12 @@ namespace DortaVio.Tests
     public class FrmMainTests : IDisposable
     {
         private readonly FrmMain form;
+        private readonly PhpApiServer.PhpApiServer server;
 
         public FrmMainTests(ApiServerFixture prmFixture)
         {
-            prmFixture.Server.Load(Seed);
+            server = prmFixture.Server;
+            server.Load(Seed);
             form = new FrmMain();
             form.Show();
             Application.DoEvents();
@@ -104,6 +107,34 @@ namespace DortaVio.Tests
             Get<TextBox>("TxtSearchShop").Text = "PASS0002";
             PressKey(Keys.Return);
             Assert.Equal(6, Grid.CurrentCell.RowIndex);
+        }
+
+        [Fact]
+        public void JumpButtons_OnAnEmptyList_OpenThePageAndShowNoDialog()
+        {
+            server.Load("{}");
+            Get<Button>("BtnRefresh").PerformClick();
+            Assert.Null(Grid.CurrentRow);
+
+            const string keyPath = @"http\shell\open\command";
+            RegistryKey saved = Registry.ClassesRoot.OpenSubKey(keyPath);
+            object savedValue = saved == null ? null : saved.GetValue("");
+            try
+            {
+                Registry.ClassesRoot.CreateSubKey(keyPath).SetValue("", "/bin/true %1");
+                foreach (string name in new[] { "BtnJumpToBelmenia", "BtnJumpToGnaviLogin", "BtnJumpToTabelogLogin", "BtnJumpToHotpepperLogin", "BtnJumpToHitosaraLogin" })
+                {
+                    Get<Button>(name).PerformClick();
+                }
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(keyPath, false);
+                if (savedValue != null)
+                {
+                    Registry.ClassesRoot.CreateSubKey(keyPath).SetValue("", savedValue);
+                }
+            }
         }
     }
 }

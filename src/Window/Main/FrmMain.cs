@@ -408,6 +408,12 @@ namespace DortaVio
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 
+			//一覧が空でカレント行がなければ、ID・パスワードは表示しない
+			if (this.DgvShopList.CurrentRow == null)
+			{
+				return;
+			}
+
 			string id = this.DgvShopList.CurrentRow.Cells["BelmeniaId"].Value.ToString();
 			string pass = this.DgvShopList.CurrentRow.Cells["BelmeniaPass"].Value.ToString();
 
@@ -439,6 +445,12 @@ namespace DortaVio
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 
+			//一覧が空でカレント行がなければ、ID・パスワードは表示しない
+			if (this.DgvShopList.CurrentRow == null)
+			{
+				return;
+			}
+
 			string gnaviId = this.DgvShopList.CurrentRow.Cells["LoginId"].Value.ToString();
 			string gnaviPass = this.DgvShopList.CurrentRow.Cells["LoginPass"].Value.ToString();
 
@@ -468,6 +480,12 @@ namespace DortaVio
 			catch
 			{
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+			}
+
+			//一覧が空でカレント行がなければ、ID・パスワードは表示しない
+			if (this.DgvShopList.CurrentRow == null)
+			{
+				return;
 			}
 
 			string tabelogId = this.DgvShopList.CurrentRow.Cells["LoginIdTabelog"].Value.ToString();
@@ -502,6 +520,12 @@ namespace DortaVio
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
 
+			//一覧が空でカレント行がなければ、ID・パスワードは表示しない
+			if (this.DgvShopList.CurrentRow == null)
+			{
+				return;
+			}
+
 			string hotpepperId = this.DgvShopList.CurrentRow.Cells["LoginIdHotpepper"].Value.ToString();
 			string hotpepperPass = this.DgvShopList.CurrentRow.Cells["LoginPassHotpepper"].Value.ToString();
 
@@ -531,6 +555,12 @@ namespace DortaVio
 			catch
 			{
 				MessageBox.Show("規定のブラウザを設定してください。", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+			}
+
+			//一覧が空でカレント行がなければ、ID・パスワードは表示しない
+			if (this.DgvShopList.CurrentRow == null)
+			{
+				return;
 			}
 
 			string hitosaraId = this.DgvShopList.CurrentRow.Cells["LoginIdHitosara"].Value.ToString();
@@ -705,9 +735,10 @@ namespace DortaVio
 							//バージョンアップ処理が正常完了していなかったら
 							if (!versionUpSetOk)
 							{
-								//退避ファイルがあれば、退避ファイル→実行ファイル
+								//退避ファイルがあれば、取得した実行ファイルを削除して、退避ファイル→実行ファイル
 								if (File.Exists(savedFileName))
 								{
+									File.Delete(Define.ApplicationFileName);
 									File.Move(savedFileName, Define.ApplicationFileName);
 								}
 							}
