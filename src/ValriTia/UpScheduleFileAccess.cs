@@ -24,9 +24,10 @@ namespace ValriTia
                     XmlSerializer deserializer = new XmlSerializer(typeof(UpSchedule));
                     try
                     {
-                        FileStream fs = new FileStream(prmPath, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
-                        retUpSchedule = (UpSchedule)deserializer.Deserialize(fs);
-                        fs.Close();
+                        using (FileStream fs = new FileStream(prmPath, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite))
+                        {
+                            retUpSchedule = (UpSchedule)deserializer.Deserialize(fs);
+                        }
                     }
                     catch (Exception e)
                     {
@@ -56,9 +57,10 @@ namespace ValriTia
             XmlSerializer serializer = new XmlSerializer(typeof(UpSchedule));
             try
             {
-                FileStream fs = new FileStream(prmPath, FileMode.OpenOrCreate);
-                serializer.Serialize(fs, prmUpSchedule);
-                fs.Close();
+                using (FileStream fs = new FileStream(prmPath, FileMode.OpenOrCreate))
+                {
+                    serializer.Serialize(fs, prmUpSchedule);
+                }
             }
             catch (Exception e)
             {

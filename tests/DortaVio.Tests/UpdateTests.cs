@@ -68,7 +68,7 @@ namespace DortaVio.Tests
         }
 
         [Fact]
-        public void UpSchedule_WrittenIsReadBack_AndAMissingFileGivesAnEmptySchedule()
+        public void UpSchedule_WrittenIsReadBack_AndAMissingOrBrokenFileGivesAnEmptySchedule()
         {
             string path = Path.Combine(Path.GetTempPath(), "UpSchedule_" + Guid.NewGuid().ToString("N") + ".xml");
             UpScheduleFileAccess.SetUpScheduleToXml(new UpSchedule { Version = "1.0.0.9", ExecutionDate = new DateTime(2026, 12, 1) }, path);
@@ -79,6 +79,11 @@ namespace DortaVio.Tests
 
             File.Delete(path);
             Assert.Null(UpScheduleFileAccess.GetUpScheduleFromXml(path).Version);
+
+            File.WriteAllText(path, "<UpSchedule><Version>1.0.0.9");
+            Assert.Null(UpScheduleFileAccess.GetUpScheduleFromXml(path).Version);
+            new FileStream(path, FileMode.Open, System.IO.FileAccess.ReadWrite, FileShare.None).Dispose();
+            File.Delete(path);
         }
     }
 }
