@@ -776,7 +776,7 @@ namespace ValriTia
         public static string GetJsonValue(string htmlText, string key)
         {
             string result = "";
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("\"" + key + "\":\"(?<1>.*?)\"");
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("\"" + key + "\":\"(?<1>(?:\\\\.|[^\"\\\\\n])*)\"");
             System.Text.RegularExpressions.Match m = r.Match(htmlText);
 
             if (m != null && m.Success) 
@@ -938,6 +938,7 @@ namespace ValriTia
                     byte[] dest = encryptor.TransformFinalBlock(encrypted, 0, encrypted.Length);
                     returnString = System.Convert.ToBase64String(dest);
                 }
+                aes.Dispose();
             }
             catch (Exception exp)
             {
@@ -980,6 +981,7 @@ namespace ValriTia
                     returnString = System.Text.Encoding.UTF8.GetString(dest);
                     returnString = returnString.Replace("\0", "");
                 }
+                aes.Dispose();
             }
             catch (Exception exp)
             {
@@ -1011,7 +1013,7 @@ namespace ValriTia
         {
             string retPath = "";
 
-            Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(prmKeyPath);
+            using (Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(prmKeyPath))
             if (regkey != null)
             {
                 string value = (string)regkey.GetValue(String.Empty);

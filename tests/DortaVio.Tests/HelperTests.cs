@@ -49,6 +49,7 @@ namespace DortaVio.Tests
             Assert.Equal("居酒屋 一番", ValriTia.Convert.GetJsonValue(json, "shop_name"));
             Assert.Equal("1001", ValriTia.Convert.GetJsonValue(json, "shop_id"));
             Assert.Equal("a\tb", ValriTia.Convert.GetJsonValue(json, "memo"));
+            Assert.Equal("大\"当\"たり", ValriTia.Convert.GetJsonValue("{\"title\":\"大\\\"当\\\"たり\",\"shop_id\":1001}", "title"));
             Assert.Equal("", ValriTia.Convert.GetJsonValue(json, "login_id"));
 
             Assert.Equal("2026/12/10", ValriTia.Convert.GetDateString(new DateTime(2026, 12, 10, 10, 0, 0)));
